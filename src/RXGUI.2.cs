@@ -81,6 +81,7 @@ public enum RxMenuGUIStyle
     RxMenuWin1,
     RxMenuWin2,
     RxMenuWin3,
+    RxIOSPanelShopText,
 
     /// <summary>
     /// COUNT must stay last; it gives the number of styles.
@@ -90,6 +91,7 @@ public enum RxMenuGUIStyle
 
 public enum TAppFont
 {
+    NONE = -1,
     BOLD10 = 0,
     BOLD14,
     BOLD18,

@@ -64,7 +64,7 @@ public class RxAssetBundleHandler
     /// </summary>
     public RxAssetBundleHandler(string pInfoStr)
     {
-        Hashtable lParams = RxTextMessage.StringToParams(pInfoStr);
+        Hashtable lParams = RxConversion.StringToParams(pInfoStr);
 
         mURLStr = RxTextMessage.ExtractStringParam(lParams, "asset");
         mId = RxTextMessage.ExtractIntParam(lParams, "id");
@@ -75,9 +75,9 @@ public class RxAssetBundleHandler
         mVersionStr = RxTextMessage.ExtractStringParam(lParams, "version");
 
         string lAssetListStr = RxTextMessage.ExtractStringParam(lParams, "list");
-        List<string> lAssetList = RxTextMessage.ExtractStringListParam(lAssetListStr, ',');
+        List<string> lAssetList = RxConversion.ExtractStringListParam(lAssetListStr, ',');
         string lInitAssetListStr = RxTextMessage.ExtractStringParam(lParams, "initlist");
-        List<string> lInitAssetList = RxTextMessage.ExtractStringListParam(lInitAssetListStr, ',');
+        List<string> lInitAssetList = RxConversion.ExtractStringListParam(lInitAssetListStr, ',');
 
         if (lAssetList != null)
         {

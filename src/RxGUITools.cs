@@ -121,12 +121,12 @@ public class RxGUITools
     if (mMenuStyles != null)
       return;
 
-    // The size 52 must match the number of RxMenuGUIStyle values used as indexes, because GetStyle
-    // indexes this array directly by the enum value.
-    mMenuStyles = new GUIStyle[52];
+    // One slot for each RxMenuGUIStyle value, because GetStyle indexes this array directly by the
+    // enum value.
+    mMenuStyles = new GUIStyle[(int)RxMenuGUIStyle.COUNT];
 
     // Get all menu styles
-    for (int i = 0; i < 52; i++)
+    for (int i = 0; i < (int)RxMenuGUIStyle.COUNT; i++)
     {
       if (mMenuStyles[i] == null && pSkin != null)
       {
@@ -212,7 +212,7 @@ public class RxGUITools
   // Goes thru all menu styles, updating those that are font-size related with a scaling
   private static void UpdateGUIStyleScaling()
   {
-    for (int i = 0; i < 52; i++)
+    for (int i = 0; i < (int)RxMenuGUIStyle.COUNT; i++)
     {
       GUIStyle aStyle = mMenuStyles[i];
 

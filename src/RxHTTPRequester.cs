@@ -4,6 +4,7 @@ using System.Text;
 using System.Diagnostics;
 using System.Collections.Generic;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Static helpers that run Unity WWW requests as coroutines and report each result once through a

@@ -114,7 +114,7 @@ public class RxMenuBarButtonTab2 : RxMenuBarItem
                 // and then becomes the parent's active item.
                 if (!tIgnoreTexture)
                 {
-                    mHCCB((RxGUIControl)null);
+                    mHCCB((RxGUICtrlButton)null);
                     mParent.SetActive(this);
                 }
             }
@@ -198,7 +198,7 @@ public class RxMenuBarButtonTab : RxMenuBarItem
                 {
                     if (mHCCB != null)
                     {
-                        mHCCB((RxGUIControl)null);
+                        mHCCB((RxGUICtrlButton)null);
                     }
                 }
             }
@@ -216,7 +216,7 @@ public class RxMenuBarButtonTab : RxMenuBarItem
             {
                 if (!tIgnoreTexture && mHCCB != null)
                 {
-                    mHCCB((RxGUIControl)null);
+                    mHCCB((RxGUICtrlButton)null);
                     mParent.SetActive(this);
                 }
             }

@@ -102,12 +102,12 @@ public class RxMenuWizardItem {
   }
 
   /// <summary>
-  /// Drawn only once a style has been set through CustomizePrevViewRect. In STANDARD mode the first
+  /// Drawn only once a style has been set through CustomizePrevViewRect. In SINGLE mode the first
   /// page has no previous button; LOOP always shows it.
   /// </summary>
   protected virtual bool GUIDrawPrevious() {
     if (mBtnPrevStyle != null) {
-      if ((Parent.WizardMode == RxMenuWizard.TMode.STANDARD && Previous != null)
+      if ((Parent.WizardMode == RxMenuWizard.TMode.SINGLE && Previous != null)
         || Parent.WizardMode == RxMenuWizard.TMode.LOOP) {
         // The button is created once, so mBtnPrevViewRect changes made after the first draw do not
         // move it.
@@ -124,12 +124,12 @@ public class RxMenuWizardItem {
   }
 
   /// <summary>
-  /// Same rules as the previous button: needs a style, and in STANDARD mode the last page shows no
+  /// Same rules as the previous button: needs a style, and in SINGLE mode the last page shows no
   /// next button.
   /// </summary>
   protected virtual bool GUIDrawNext() {
     if (mBtnNextStyle != null) {
-      if ((Parent.WizardMode == RxMenuWizard.TMode.STANDARD && Next != null)
+      if ((Parent.WizardMode == RxMenuWizard.TMode.SINGLE && Next != null)
         || Parent.WizardMode == RxMenuWizard.TMode.LOOP) {
         if (mGUIBtnNext == null) {
           mGUIBtnNext = new RxGUICtrlButton(0, 0, mBtnNextViewRect, string.Empty,

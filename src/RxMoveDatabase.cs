@@ -466,7 +466,7 @@ public class RxMoveDatabase
 				if (lCatType == TCategoryType.STREETSTYLE || lCatType == TCategoryType.STREETSTYLE_2P)
 				{
 				}
-				else if (lCatType == TCategoryType.EXERCISE || lCatType == TCategoryType.OEFENVORM)
+				else if (lCatType == TCategoryType.OEFENVORM)
 				{
 				}
 				else

@@ -301,13 +301,13 @@ public class RxResourceHandler
     /// </summary>
     public RxResourceHandler(string pInfoStr)
     {
-        Hashtable lParams = RxTextMessage.StringToParams(pInfoStr);
-        mNameStr = RxTextMessage.ExtractStringParam(lParams, "name", string.Empty);
-		mId = RxTextMessage.ExtractIntParam(lParams, "id", 0);
-        string        lListStr     = RxTextMessage.ExtractStringParam(lParams, "list", string.Empty);
-        List<string>  lAssetList   = RxTextMessage.ExtractStringListParam(lListStr,',');
-        string        lInitListStr = RxTextMessage.ExtractStringParam(lParams, "initlist", string.Empty);
-        List<string>  lInitAssetList = RxTextMessage.ExtractStringListParam(lInitListStr, ',');
+        Hashtable lParams = RxConversion.StringToParams(pInfoStr);
+        mNameStr = RxConversion.ExtractStringParam(lParams, "name", string.Empty);
+		mId = RxConversion.ExtractIntParam(lParams, "id", 0);
+        string        lListStr     = RxConversion.ExtractStringParam(lParams, "list", string.Empty);
+        List<string>  lAssetList   = RxConversion.ExtractStringListParam(lListStr,',');
+        string        lInitListStr = RxConversion.ExtractStringParam(lParams, "initlist", string.Empty);
+        List<string>  lInitAssetList = RxConversion.ExtractStringListParam(lInitListStr, ',');
         if (lAssetList !=null)
         {
             mAssetList = lAssetList;

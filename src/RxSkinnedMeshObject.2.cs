@@ -9,6 +9,18 @@ using UnityEngine;
 /// </summary>
 public class RxSkinnedMeshObject : MonoBehaviour 
 {       
+    /// <summary>
+    /// Modes for SetAnimationMode, which takes a WrapMode value: play the begin-end window and
+    /// hold its end frame.
+    /// </summary>
+    public enum TAnimationMode { PLAY_BEGIN_END = (int)WrapMode.ClampForever }
+    public static class AnimationMode { public const int Freeze = (int)WrapMode.ClampForever; }
+
+    /// <summary>
+    /// GetObjectState values: RxPlayerObject counts 0 (texture), 1 (bump map), 2 (done loading).
+    /// </summary>
+    public enum TStates { STATE_DONE_LOADING = 2 }
+
     public RxSkinnedMeshRenderer mRenderer;    
     
     // default player object

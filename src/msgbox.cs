@@ -4,6 +4,7 @@
 	using System.Runtime.Serialization.Formatters;
 	using System.Runtime.Serialization.Formatters.Binary;
 	using UnityEngine;
+	using Debug = UnityEngine.Debug;
 	using System.Linq;
 	using System.Security;
 

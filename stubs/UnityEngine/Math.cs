@@ -124,6 +124,20 @@ namespace UnityEngine
 			}
 		}
 
+		internal static Quaternion FromToRotation(Vector3 pFrom, Vector3 pTo)
+		{
+			Vector3 a = pFrom.normalized, b = pTo.normalized;
+			float lDot = Vector3.Dot(a, b);
+			if (lDot < -0.999999f)
+			{
+				Vector3 lAxis = Vector3.Cross(Vector3.right, a);
+				if (lAxis.sqrMagnitude < 1E-06f) { lAxis = Vector3.Cross(Vector3.up, a); }
+				return AngleAxis(180f, lAxis);
+			}
+			Vector3 c = Vector3.Cross(a, b);
+			return new Quaternion(c.x, c.y, c.z, 1f + lDot).Normalized();
+		}
+
 		internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
 		internal static Quaternion LookRotation(Vector3 pForward, Vector3 pUp)
@@ -289,6 +303,7 @@ namespace UnityEngine
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 		public static Color operator *(Color a, float d) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
+		public static Color operator *(float d, Color a) { return a * d; }
 		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
