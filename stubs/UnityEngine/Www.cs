@@ -10,6 +10,7 @@
 //   clip|PATH|NAME|SECONDS[|FRAMERATE]    an animation clip on the object's Animation component
 //   bones|PATH|BONEPATH[|BONEPATH...]     the bones of the object's SkinnedMeshRenderer
 //   mesh|PATH|VERTEXCOUNT                 the renderer's shared mesh, with that many vertices
+//   material|PATH|NAME|SHADER             one more material on the object's renderer
 //   texture|NAME|WIDTH|HEIGHT             a texture asset
 //   audio|NAME|SECONDS                    an audio clip asset
 // Objects, textures and clips are found by name with Load.
@@ -214,6 +215,14 @@ namespace UnityEngine
 				case "mesh":
 					pPaths[pFirst].GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new Vector3[int.Parse(lArgs[0])], name = pFirst };
 					break;
+				case "material":
+				{
+					Renderer lRenderer = pPaths[pFirst].GetComponent<Renderer>();
+					List<Material> lMaterials = new List<Material>(lRenderer.sharedMaterials);
+					lMaterials.Add(new Material(Shader.Find(lArgs[1])) { name = lArgs[0] });
+					lRenderer.sharedMaterials = lMaterials.ToArray();
+					break;
+				}
 				case "texture":
 					mObjects.Add(new Texture2D(int.Parse(lArgs[0]), int.Parse(lArgs[1]), TextureFormat.ARGB32, false) { name = pFirst });
 					break;
