@@ -688,7 +688,7 @@ public class RxApplication  : MonoBehaviour
    int OnGUIStateFatalExit(RxState pState,float pTime)
   {
     FendaRoGUI.DrawBlackScreen(1.0f);
-    FendaRoGUI.PrintAt(RxTools.GetCenterX(100),RxTools.GetCenterY(20),"Fatal error : (" + mErrorStr + ")");
+    FendaRoGUI.PrintAt(RxTools.GetCenterX(100),RxTools.GetCenterY(20),"Fatal error : (" + mErrorStr + mFatalErrorStr + ")");
 
     return 0;
   }

@@ -537,6 +537,7 @@ public class RxAssetManager : MonoBehaviour
 
     void Awake()
     {
+        mThis = this;
         if(mDummyTexture == null)
         {
             mDummyTexture = new Texture2D(32, 32, TextureFormat.ARGB32, false);
@@ -630,7 +631,6 @@ public class RxAssetManager : MonoBehaviour
 
     public void Start()
     {
-        // mThis is set in Start, so IsReady and the static loaders see no instance during Awake.
         mThis = this;
     }
 

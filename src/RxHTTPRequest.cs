@@ -333,7 +333,7 @@ public class RxHTTPRequest : MonoBehaviour
 
     public void Start()
     {
-
+        RxApplication.mHTTPRequest = this;
     }
 
     public void OnGUI()

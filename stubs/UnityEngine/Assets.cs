@@ -411,10 +411,12 @@ namespace UnityEngine
 		}
 	}
 
-	/// Legacy animation: a playing state's time goes on by deltaTime times its speed each frame.
+	/// Legacy animation: the default clip plays by itself on the first frame, as Unity's "play
+	/// automatically" does; a playing state's time goes on by deltaTime times its speed each frame.
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> mStates = new List<AnimationState>();
+		bool mAutoPlayed;
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
 
@@ -458,6 +460,12 @@ namespace UnityEngine
 		/// Once stops and rewinds at the end; ClampForever holds the last frame; Loop and PingPong go on.
 		internal void Advance(float pDeltaTime)
 		{
+			if (!mAutoPlayed && clip != null)
+			{
+				mAutoPlayed = true;
+				Play(clip.name, PlayMode.StopAll);
+				return;
+			}
 			foreach (AnimationState lState in mStates)
 			{
 				if (!lState.mPlaying) { continue; }

@@ -186,8 +186,9 @@ namespace UnityEngine
 	{
 		public delegate void WindowFunction(int id);
 
-		static readonly Stack<Vector2> mGroups = new Stack<Vector2>();
+		static readonly Stack<KeyValuePair<Vector2, Rect>> mGroups = new Stack<KeyValuePair<Vector2, Rect>>();
 		static Vector2 mOffset;
+		static Rect mClip;
 		static Vector2 mDownMouse = new Vector2(-1, -1);
 		static int mDragWindow = -1;
 		static Rect mWindowRect;
@@ -208,6 +209,7 @@ namespace UnityEngine
 			color = Color.white;
 			mGroups.Clear();
 			mOffset = Vector2.zero;
+			mClip = new Rect(-1E6f, -1E6f, 2E6f, 2E6f);
 			GUILayout.Reset();
 			if (pEvent.mType == EventType.MouseDown) { mDownMouse = pEvent.mMouse; }
 		}
@@ -241,7 +243,18 @@ namespace UnityEngine
 
 		internal static void Draw(string pKind, Rect pRect, string pText, GUIStyle pStyle)
 		{
-			if (Repainting) { Player.mDrawList.Add(new DrawEntry(pKind, ToScreen(pRect), pText, pStyle == null ? string.Empty : pStyle.mName)); }
+			Rect lScreen = ToScreen(pRect);
+			if (Repainting && Overlaps(lScreen, mClip)) { Player.mDrawList.Add(new DrawEntry(pKind, lScreen, pText, pStyle == null ? string.Empty : pStyle.mName)); }
+		}
+
+		static bool Overlaps(Rect a, Rect b) { return a.xMax > b.xMin && a.xMin < b.xMax && a.yMax > b.yMin && a.yMin < b.yMax; }
+
+		/// The part of the rect that the groups around it let show and take input.
+		static Rect Visible(Rect pRect)
+		{
+			Rect r = ToScreen(pRect);
+			float x0 = Math.Max(r.xMin, mClip.xMin), y0 = Math.Max(r.yMin, mClip.yMin);
+			return new Rect(x0, y0, Math.Min(r.xMax, mClip.xMax) - x0, Math.Min(r.yMax, mClip.yMax) - y0);
 		}
 
 		static string TextureName(Texture pTexture) { return pTexture == null ? string.Empty : "texture:" + pTexture.name; }
@@ -251,7 +264,7 @@ namespace UnityEngine
 		{
 			Event e = Current;
 			if (!enabled || e.mType != EventType.MouseUp || e.mUsed) { return false; }
-			Rect lScreen = ToScreen(pRect);
+			Rect lScreen = Visible(pRect);
 			if (lScreen.Contains(e.mMouse) && lScreen.Contains(mDownMouse))
 			{
 				e.mUsed = true;
@@ -263,7 +276,7 @@ namespace UnityEngine
 		/// Held: the mouse went down inside the rect and is still down inside it.
 		static bool Held(Rect pRect)
 		{
-			Rect lScreen = ToScreen(pRect);
+			Rect lScreen = Visible(pRect);
 			return enabled && Input.GetMouseButton(0) && lScreen.Contains(Input.mGUIMouse) && lScreen.Contains(mDownMouse);
 		}
 
@@ -272,18 +285,28 @@ namespace UnityEngine
 		{
 			Event e = Current;
 			if (!enabled || (e.mType != EventType.MouseDown && e.mType != EventType.MouseDrag)) { return false; }
-			return ToScreen(pRect).Contains(mDownMouse);
+			return Visible(pRect).Contains(mDownMouse);
 		}
 
-		public static void BeginGroup(Rect pRect)
+		/// Children are placed from the group's corner and shown only inside it.
+		public static void BeginGroup(Rect pRect) { BeginGroup(pRect, new Vector2(pRect.x, pRect.y)); }
+
+		static void BeginGroup(Rect pClip, Vector2 pOrigin)
 		{
-			mGroups.Push(mOffset);
-			mOffset = new Vector2(mOffset.x + pRect.x, mOffset.y + pRect.y);
+			mGroups.Push(new KeyValuePair<Vector2, Rect>(mOffset, mClip));
+			Rect lClip = Visible(pClip);
+			mOffset = new Vector2(mOffset.x + pOrigin.x, mOffset.y + pOrigin.y);
+			mClip = new Rect(lClip.x, lClip.y, Math.Max(0, lClip.width), Math.Max(0, lClip.height));
 		}
 
 		public static void EndGroup()
 		{
-			if (mGroups.Count > 0) { mOffset = mGroups.Pop(); }
+			if (mGroups.Count > 0)
+			{
+				KeyValuePair<Vector2, Rect> lOuter = mGroups.Pop();
+				mOffset = lOuter.Key;
+				mClip = lOuter.Value;
+			}
 		}
 
 		public static Vector2 BeginScrollView(Rect pPosition, Vector2 pScroll, Rect pView) { return BeginScrollView(pPosition, pScroll, pView, false, false); }
@@ -299,7 +322,7 @@ namespace UnityEngine
 			if (lVertical) { pScroll.y = VerticalScrollbar(new Rect(pPosition.xMax - Bar, pPosition.y, Bar, lHeight), pScroll.y, lHeight, 0, pView.height); }
 			pScroll.x = Mathf.Clamp(pScroll.x, 0, Math.Max(0, pView.width - lWidth));
 			pScroll.y = Mathf.Clamp(pScroll.y, 0, Math.Max(0, pView.height - lHeight));
-			BeginGroup(new Rect(pPosition.x - pScroll.x, pPosition.y - pScroll.y, 0, 0));
+			BeginGroup(new Rect(pPosition.x, pPosition.y, lWidth, lHeight), new Vector2(pPosition.x - pScroll.x, pPosition.y - pScroll.y));
 			return pScroll;
 		}
 

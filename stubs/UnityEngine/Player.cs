@@ -135,6 +135,7 @@ namespace UnityEngine
 					GUIText lText = lElement as GUIText;
 					GUITexture lTexture = lElement as GUITexture;
 					string lContent = lText != null ? lText.text : (lTexture.texture == null ? string.Empty : "texture:" + lTexture.texture.name);
+					if (lContent.Length == 0) { continue; }
 					mDrawList.Add(new DrawEntry(lText != null ? "guitext" : "guitexture", new Rect(r.x, Screen.height - r.yMax, r.width, r.height), lContent, string.Empty));
 				}
 			}

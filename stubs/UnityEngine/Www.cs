@@ -47,7 +47,7 @@ namespace UnityEngine
 		public WWW(string pURLStr, byte[] pData, Hashtable pHeaders)
 		{
 			mURLStr = MapHost(pURLStr);
-			mTask = Task.Run(() => Fetch(pData, pHeaders));
+			mTask = Fetch(pData, pHeaders);
 		}
 
 		/// Sends the app's fixed host names to the base URL in RX_SERVER, where it is set.
@@ -60,14 +60,14 @@ namespace UnityEngine
 			return lBase.TrimEnd('/') + lUri.PathAndQuery;
 		}
 
-		void Fetch(byte[] pData, Hashtable pHeaders)
+		async Task Fetch(byte[] pData, Hashtable pHeaders)
 		{
 			try
 			{
 				if (mURLStr.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 				{
 					string lPath = Uri.UnescapeDataString(mURLStr.Substring("file://".Length));
-					if (File.Exists(lPath)) { mBytes = File.ReadAllBytes(lPath); }
+					if (File.Exists(lPath)) { mBytes = await File.ReadAllBytesAsync(lPath); }
 					else { mError = "Couldn't open file " + lPath; }
 					return;
 				}
@@ -83,18 +83,14 @@ namespace UnityEngine
 						}
 					}
 				}
-				using (HttpResponseMessage lResponse = mClient.Send(lRequest))
+				using (HttpResponseMessage lResponse = await mClient.SendAsync(lRequest))
 				{
 					if (!lResponse.IsSuccessStatusCode)
 					{
 						mError = (int)lResponse.StatusCode + " " + lResponse.ReasonPhrase;
 						return;
 					}
-					using (MemoryStream lStream = new MemoryStream())
-					{
-						lResponse.Content.ReadAsStream().CopyTo(lStream);
-						mBytes = lStream.ToArray();
-					}
+					mBytes = await lResponse.Content.ReadAsByteArrayAsync();
 				}
 			}
 			catch (Exception e)
