@@ -1,0 +1,120 @@
+using UnityEngine;
+using Xunit;
+
+/// The main menu page: categories, levels, moves, info dialogs, the shop and the store.
+public class MenuTests
+{
+	static RxHandlerMenuPage Menu { get { return (RxHandlerMenuPage)TestApp.ActivePage; } }
+
+	[Fact]
+	public void ACategoryShowsItsLevelsALevelItsMovesAndAMoveOpensTheViewer()
+	{
+		TestApp.Start();
+		TestApp.ShowCategories();
+		TestApp.Click("Basic moves (cut)", "RxCategoryLabel");
+		Assert.True(TestApp.Shows("Training level 1"));
+		Assert.False(TestApp.Shows("Training level 3"));
+		TestApp.Click("1", "RxCategoryLabel");
+		Assert.True(TestApp.Shows("Cutback 1"));
+		Assert.False(TestApp.Shows("Turn away 2"));
+		int lViews = RxMoveDatabase.GetViewCount(1);
+
+		TestApp.Click("Cutback 1", "RxLabelValue");
+		Assert.IsType<RxHandlerViewerPage>(TestApp.ActivePage);
+		Assert.Equal(1, RxApplication.mThis.mDatabase.mSelectedMoveId);
+		Assert.Equal(lViews + 1, RxMoveDatabase.GetViewCount(1));
+		Player.Run(2f);
+		Assert.True(RxHandlerViewerPage.mThis.mStates.IsState("HandleNormalState"));
+		float lTime = RxHandlerViewerPage.mThis.GetAnimTime();
+		Player.Run(0.5f);
+		Assert.True(RxHandlerViewerPage.mThis.GetAnimTime() > lTime);
+		Assert.True(TestApp.Shows("Cutback 1"));
+
+		TestApp.Click(TestApp.Find(string.Empty, "RxMenuBarBackBtn"));
+		Player.Run(1.5f);
+		Assert.IsType<RxHandlerMenuPage>(TestApp.ActivePage);
+		Assert.True(RxMoveDatabase.GetViewDuration(1) > 2f);
+		TestApp.Click(TestApp.Find(string.Empty, "RxMenuBarBackBtn"));
+		Assert.True(TestApp.Shows("Training level 1"));
+	}
+
+	[Fact]
+	public void AnInfoSpotOpensItsDialogWhoseButtonActsAsTheTap()
+	{
+		TestApp.Start();
+		TestApp.ShowCategories();
+		TestApp.ClickInfo("Basic moves (cut)", "RxCategoryLabel");
+		Assert.True(TestApp.Shows("Moves of the category basic moves (cut)."));
+		TestApp.Click("View");
+		Assert.True(TestApp.Shows("Training level 1"));
+
+		TestApp.ClickInfo("1", "RxCategoryLabel");
+		Assert.True(TestApp.Shows("Moves of level 1."));
+		TestApp.Click("View");
+		Assert.True(TestApp.Shows("Cutback 1"));
+	}
+
+	[Fact]
+	public void ALockedMoveOpensTheShopAndTheStoreUnlocksOnlyWhatIsPaid()
+	{
+		TestApp.Start();
+		TestApp.ShowCategories();
+		TestApp.Click("Basic moves (turn away)", "RxCategoryLabel");
+		DrawEntry lLastPage = null;
+		foreach (DrawEntry lEntry in Player.DrawList) { if (lEntry.Text == "texture:ipage1") { lLastPage = lEntry; } }
+		TestApp.Click(lLastPage);
+		TestApp.Click("26", "RxCategoryLabel");
+		TestApp.Click("Turn away 26", "RxLabelValue");
+		Assert.IsType<RxHandlerMenuPage>(TestApp.ActivePage);
+		Assert.True(TestApp.Shows("Superstar level"));
+
+		RxHandlerMenuPage lMenu = Menu;
+		RxMoveInfo lMove = RxApplication.mThis.mDatabase.GetMove(122);
+		lMenu.mIOSRequestedShopItem = RxMoveDatabase.appShopItemList[0];
+		lMenu.mStates.Goto("IOSStoreBuy");
+		Player.Run(0.3f);
+		Assert.True(TestApp.Shows("Cancel"));
+		TestApp.Click("OK");
+		Assert.True(RxApplication.mThis.mDatabase.Islocked(lMove));
+
+		lMenu.mStates.Goto("IOSRestorePurchase");
+		Player.Run(0.3f);
+		TestApp.Click("OK");
+		Assert.True(RxApplication.mThis.mDatabase.Islocked(lMove));
+		TestApp.Click("Turn away 26", "RxLabelValue");
+		Assert.True(TestApp.Shows("Superstar level"));
+		TestApp.Click(TestApp.Find(string.Empty, "button"));
+		Assert.False(TestApp.Shows("Superstar level"));
+
+		BillingService.SetPaid("drillviewer.levelpack1");
+		try
+		{
+			lMenu.mStates.Goto("IOSRestorePurchase");
+			Player.Run(0.3f);
+			Assert.True(TestApp.Shows("Unlocked"));
+			TestApp.Click("OK");
+			Assert.False(RxApplication.mThis.mDatabase.Islocked(lMove));
+			TestApp.Click("Turn away 26", "RxLabelValue");
+			Assert.IsType<RxHandlerViewerPage>(TestApp.ActivePage);
+			Player.Run(1f);
+		}
+		finally
+		{
+			BillingService.Clear();
+		}
+	}
+
+	[Fact]
+	public void ADownloadFailureIsShownOnceAndCleared()
+	{
+		TestApp.Start();
+		TestApp.ShowCategories();
+		RxHandlerMenuPage.mShowInternetError = true;
+		Player.Run(0.2f);
+		Assert.False(RxHandlerMenuPage.mShowInternetError);
+		Assert.True(TestApp.Shows("No internet connection"));
+		Menu.CloseMessage();
+		Player.Run(0.2f);
+		Assert.False(TestApp.Shows("No internet connection"));
+	}
+}
