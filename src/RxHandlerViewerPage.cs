@@ -1945,6 +1945,8 @@ int StateCloseWindows(RxState pState, float pTime)
 		
 		mStates.Add("ReLoadMoveInfo", ReLoadMoveInfo, OnGUIStateBlank);
 		mStates.Add("WaitReloadLoadMoveInfo", WaitLoadMoveInfo, OnGUIStateBlank);
+		mStates.Add("DownloadMoveAsset", DownloadMoveAsset, OnGUIStateBlank);
+		mStates.Add("WaitDownloadMoveAsset", WaitDownloadMoveAsset, OnGUIStateBlank);
 		
 		mStates.Add("ReLoadMoveAssetBundle", LoadMoveAssetBundle, OnGUIStateBlank);
 		mStates.Add("WaitReLoadMoveAssetBundle", WaitLoadMoveAssetBundle, OnGUIStateBlank);
@@ -1953,6 +1955,9 @@ int StateCloseWindows(RxState pState, float pTime)
 		mStates.Add("ReInitBallObject2", InitBallObject2, OnGUIStateBlank);
 		
 		mStates.Add("ReInitPlayerObject", InitPlayerObject, OnGUIStateBlank);
+		mStates.Add("LoadBkgAssetBundle", LoadBkgAssetBundle, OnGUIStateBlank);
+		mStates.Add("WaitLoadBkgAssetBundle", WaitLoadBkgAssetBundle, OnGUIStateBlank);
+		mStates.Add("FinishLoadBkgAssetBundle", FinishLoadBkgAssetBundle, OnGUIStateBlank);
 		
 		mStates.Add("ReInitCamera", InitCamera, OnGUIStateBlank);
 		

@@ -97,6 +97,8 @@ public class DataTests
 		string lDevice = Player.DeviceId;
 		try
 		{
+			string lFile = Path.Combine(Application.persistentDataPath, RxStoreKit.mThis.downloadFolder, "T3Sports3DlLtd");
+			if (File.Exists(lFile)) { File.Delete(lFile); }
 			RxMoveDatabase lDatabase = new RxMoveDatabase();
 			RxMoveInfo lLocked = lDatabase.GetMove(122);
 			Assert.True(lDatabase.Islocked(lLocked));
@@ -107,7 +109,6 @@ public class DataTests
 			Assert.True(lDatabase.Islocked(lDatabase.GetMove(1)));
 			Assert.Equal(1, lDatabase.GetUnlockCount());
 
-			string lFile = Path.Combine(Application.persistentDataPath, RxStoreKit.mThis.downloadFolder, "T3Sports3DlLtd");
 			Player.DeviceId = "another-device";
 			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, RxStoreKit.mThis.downloadFolder));
 			File.Copy(lFile, Path.Combine(Application.persistentDataPath, RxStoreKit.mThis.downloadFolder, "T3Sports3DlLtd"), true);

@@ -30,11 +30,11 @@ public class MenuTests
 		Assert.True(RxHandlerViewerPage.mThis.GetAnimTime() > lTime);
 		Assert.True(TestApp.Shows("Cutback 1"));
 
-		TestApp.Click(TestApp.Find(string.Empty, "RxMenuBarBackBtn"));
+		TestApp.Click(TestApp.BackButton);
 		Player.Run(1.5f);
 		Assert.IsType<RxHandlerMenuPage>(TestApp.ActivePage);
 		Assert.True(RxMoveDatabase.GetViewDuration(1) > 2f);
-		TestApp.Click(TestApp.Find(string.Empty, "RxMenuBarBackBtn"));
+		TestApp.Click(TestApp.BackButton);
 		Assert.True(TestApp.Shows("Training level 1"));
 	}
 
@@ -83,7 +83,7 @@ public class MenuTests
 		Assert.True(RxApplication.mThis.mDatabase.Islocked(lMove));
 		TestApp.Click("Turn away 26", "RxLabelValue");
 		Assert.True(TestApp.Shows("Superstar level"));
-		TestApp.Click(TestApp.Find(string.Empty, "button"));
+		TestApp.Click("texture:btn_quit");
 		Assert.False(TestApp.Shows("Superstar level"));
 
 		BillingService.SetPaid("drillviewer.levelpack1");

@@ -1,5 +1,5 @@
+using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -27,8 +27,8 @@ public class StartTests
 	{
 		TestApp.Start();
 		Assert.True(RxApplication.mStates.IsState("StateNormal"));
-		Assert.Equal("RxHandlerMenuPage", TestApp.ActivePage.mNameStr);
 		TestApp.ShowCategories();
+		Assert.Equal("RxHandlerMenuPage", TestApp.ActivePage.mNameStr);
 		foreach (string lCategory in new string[] { "Basic moves (cut)", "Basic moves (turn away)", "Single feints" })
 		{
 			Assert.True(TestApp.Shows(lCategory), lCategory);
@@ -39,8 +39,8 @@ public class StartTests
 	[Fact]
 	public void AFailedStartEndsOnTheFatalScreenWithItsMessage()
 	{
-		string lBin = Path.GetDirectoryName(typeof(Scene).Assembly.Location);
-		string lCopy = Path.Combine(Path.GetTempPath(), "drillviewer-failed-start-" + System.Guid.NewGuid().ToString("N"));
+		string lBin = AppContext.BaseDirectory;
+		string lCopy = Path.Combine(Path.GetTempPath(), "drillviewer-failed-start-" + Guid.NewGuid().ToString("N"));
 		foreach (string lFile in Directory.GetFiles(lBin, "*", SearchOption.AllDirectories))
 		{
 			string lTarget = Path.Combine(lCopy, Path.GetRelativePath(lBin, lFile));
@@ -48,23 +48,25 @@ public class StartTests
 			File.Copy(lFile, lTarget);
 		}
 		File.Delete(Path.Combine(lCopy, "Resources", "contents.xml"));
-
-		ProcessStartInfo lStart = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-		foreach (string lArg in new string[] { Path.Combine(lCopy, "Host.dll"), "--platform", "Android", "--width", "800", "--height", "480", "--dpi", "240", "--data", Path.Combine(lCopy, "data") })
+		using (TestHost lHost = new TestHost(lCopy, new[] { "--platform", "Android", "--width", "800", "--height", "480", "--dpi", "240", "--data", Path.Combine(lCopy, "data") }))
 		{
-			lStart.ArgumentList.Add(lArg);
-		}
-		using (Process lHost = Process.Start(lStart))
-		{
-			lHost.StandardInput.Write("wait 4\nscreen\nquit\n");
-			lHost.StandardInput.Close();
-			lHost.ErrorDataReceived += (s, e) => { };
-			lHost.BeginErrorReadLine();
-			string lScreen = lHost.StandardOutput.ReadToEnd();
-			Assert.True(lHost.WaitForExit(60000));
+			lHost.Send("wait 4");
+			string lScreen = string.Join("\n", lHost.Screen());
 			Assert.Contains("Fatal error : (RxState: RxApplication:exception in Update state:StateInitManager", lScreen);
 			Assert.Contains("NullReferenceException", lScreen);
 		}
 		Directory.Delete(lCopy, true);
+	}
+
+	/// A tablet asks the server for its settings; when that fails the start ends on the fatal screen.
+	[Fact]
+	public void AFailedSettingsRequestEndsOnTheFatalScreen()
+	{
+		string lData = Path.Combine(Path.GetTempPath(), "drillviewer-no-server-" + Guid.NewGuid().ToString("N"));
+		using (TestHost lHost = new TestHost("--platform", "WindowsWebPlayer", "--width", "1024", "--height", "768", "--data", lData, "--server", "http://127.0.0.1:" + TestProcesses.FreePort()))
+		{
+			lHost.Send("wait 5");
+			Assert.Contains("\"Fatal error : (could not load settings (http://www.drillviewer.example/rxdbt2/userdb_getsettings.php))\"", string.Join("\n", lHost.Screen()));
+		}
 	}
 }

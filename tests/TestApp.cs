@@ -8,16 +8,19 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// The app started once for all tests, as the start program starts it (its scene, a phone-sized
-/// Android screen), and the input a user gives it.
+/// Android screen, the server replacement), and the input a user gives it.
 public static class TestApp
 {
 	public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "drillviewer-tests-" + Guid.NewGuid().ToString("N"));
+	public static string ServerURL;
 	static bool mStarted;
 
 	public static void Start()
 	{
 		if (mStarted) { return; }
 		mStarted = true;
+		ServerURL = TestProcesses.StartServer(Path.Combine(DataFolder, "server"));
+		Environment.SetEnvironmentVariable(Player.HostMapVariable, ServerURL);
 		Player.Reset();
 		Player.Platform = RuntimePlatform.Android;
 		Player.ScreenWidth = 800;
@@ -39,6 +42,12 @@ public static class TestApp
 	}
 
 	public static bool Shows(string pText) { return Find(pText) != null; }
+
+	/// The way back: the menu's and the viewer's back button.
+	public static DrawEntry BackButton
+	{
+		get { return Player.DrawList.Find(e => e.Kind == "button" && e.Style == "RxMenuBarBackBtn"); }
+	}
 
 	public static void Click(DrawEntry pEntry)
 	{
@@ -68,12 +77,12 @@ public static class TestApp
 	/// Back to the categories of the menu, the way a user goes: the back buttons.
 	public static void ShowCategories()
 	{
-		for (int i = 0; i < 6 && Find(string.Empty, "RxMenuBarBackBtn") != null; i++)
+		for (int i = 0; i < 6 && BackButton != null; i++)
 		{
-			Click(Find(string.Empty, "RxMenuBarBackBtn"));
+			Click(BackButton);
 			Player.Run(1.5f);
 		}
-		Assert.True(Shows("Basic moves (cut)"));
+		Assert.True(Shows("Basic moves (cut)"), ActivePage.mNameStr + " " + (RxHandlerViewerPage.mThis == null ? "" : RxHandlerViewerPage.mThis.mStates.GetCurrentState()) + "\n" + string.Join("\n", Player.DrawList));
 	}
 
 	public static RxMenuPage ActivePage

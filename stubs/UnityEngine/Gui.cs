@@ -241,8 +241,10 @@ namespace UnityEngine
 			return new Vector2(p.x - mOffset.x, p.y - mOffset.y);
 		}
 
+		/// A button without text shows its style's background, as Unity draws it.
 		internal static void Draw(string pKind, Rect pRect, string pText, GUIStyle pStyle)
 		{
+			if (pKind == "button" && string.IsNullOrEmpty(pText) && pStyle != null && pStyle.normal.background != null) { pText = TextureName(pStyle.normal.background); }
 			Rect lScreen = ToScreen(pRect);
 			if (Repainting && Overlaps(lScreen, mClip)) { Player.mDrawList.Add(new DrawEntry(pKind, lScreen, pText, pStyle == null ? string.Empty : pStyle.mName)); }
 		}
