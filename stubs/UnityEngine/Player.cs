@@ -69,7 +69,6 @@ namespace UnityEngine
 			Enqueue(EventType.KeyUp, Input.mGUIMouse.x, Input.mGUIMouse.y, pKey);
 		}
 		public static void Click(float pX, float pY) { MouseMove(pX, pY); MouseDown(pX, pY); MouseUp(pX, pY); }
-		public static bool InputPending { get { return mInput.Count > 0; } }
 
 		static void Enqueue(EventType pType, float pX, float pY, KeyCode pKey)
 		{
