@@ -39,6 +39,7 @@ namespace UnityEngine
 		readonly string mURLStr;
 		byte[] mBytes;
 		string mError;
+		long mReceived, mLength;
 
 		public WWW(string pURLStr) : this(pURLStr, null, null) { }
 		public WWW(string pURLStr, WWWForm pForm) : this(pURLStr, new byte[0], pForm == null ? null : pForm.headers) { }
@@ -83,14 +84,26 @@ namespace UnityEngine
 						}
 					}
 				}
-				using (HttpResponseMessage lResponse = await mClient.SendAsync(lRequest))
+				using (HttpResponseMessage lResponse = await mClient.SendAsync(lRequest, HttpCompletionOption.ResponseHeadersRead))
 				{
 					if (!lResponse.IsSuccessStatusCode)
 					{
 						mError = (int)lResponse.StatusCode + " " + lResponse.ReasonPhrase;
 						return;
 					}
-					mBytes = await lResponse.Content.ReadAsByteArrayAsync();
+					mLength = lResponse.Content.Headers.ContentLength ?? 0;
+					using (Stream lBody = await lResponse.Content.ReadAsStreamAsync())
+					using (MemoryStream lData = new MemoryStream())
+					{
+						byte[] lChunk = new byte[16384];
+						int lRead;
+						while ((lRead = await lBody.ReadAsync(lChunk, 0, lChunk.Length)) > 0)
+						{
+							lData.Write(lChunk, 0, lRead);
+							mReceived += lRead;
+						}
+						mBytes = lData.ToArray();
+					}
 				}
 			}
 			catch (Exception e)
@@ -100,7 +113,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return mTask.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0.5f; } }
+		/// The share of the body received; 0 while its length is unknown.
+		public float progress { get { return isDone ? 1f : (mLength > 0 ? (float)mReceived / mLength : 0f); } }
 		public string error { get { return isDone ? mError : null; } }
 		public byte[] bytes { get { return isDone ? mBytes : null; } }
 		public int size { get { return bytes == null ? 0 : mBytes.Length; } }
