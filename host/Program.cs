@@ -72,6 +72,17 @@ public static class Program
 					break;
 				case "screen":
 					foreach (DrawEntry lEntry in Player.DrawList) { Console.WriteLine(lEntry); }
+					if (RxApplication.Camera != null && RxApplication.Camera.enabled)
+					{
+						Vector3 lPosition = RxApplication.Camera.transform.position;
+						Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera {0:0.00} {1:0.00} {2:0.00}", lPosition.x, lPosition.y, lPosition.z));
+					}
+					foreach (Renderer lRenderer in Player.VisibleRenderers)
+					{
+						Material[] lMaterials = lRenderer.sharedMaterials;
+						Texture lTexture = lMaterials.Length == 0 || lMaterials[0] == null ? null : lMaterials[0].mainTexture;
+						Console.WriteLine("renderer " + lRenderer.name + " " + (lTexture == null ? "-" : lTexture.name));
+					}
 					Console.WriteLine();
 					break;
 				case "quit": return 0;

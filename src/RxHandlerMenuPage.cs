@@ -115,7 +115,7 @@ public class RxHandlerMenuPage : RxMenuPage
             return;
         }
         lDatabase.mSelectedMoveId = lMove.Id;
-        RxMoveDatabase.StoreLastMoveId(lMove.Id);
+        RxHandlerViewerPage.mThis.ShowMoveIdForced(lMove.Id);
         mManager.Goto("RxHandlerViewerPage");
     }
 

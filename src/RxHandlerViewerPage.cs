@@ -1485,16 +1485,16 @@ int GotoMenu(RxState pState, float pTime)
 		}
 		if(Application.isWebPlayer || Application.isEditor || RxApplication.IsWindowsExe)
 		{
-			// A new background is requested only while fewer backgrounds are loaded than there are
-			// URLs. Backgrounds already loaded are reused by index.
-			if(mBkgList.Count != mWebBkgURLStrs.Length)
+			// A new background is requested only when none is loaded at the chosen index yet.
+			// Backgrounds already loaded are reused by index.
+			if(mBkgList.Count <= mBkgIndex)
 			{
 				RxHTTPRequester.LoadAssetBundleRequest(RxApplication.mThis, "Bkg Request", mWebBkgURLStrs[mBkgIndex], HandleAssetBundleCallBack);
 			}
 		}
 		else
 		{
-			if(mBkgList.Count != miPhoneBkgURLStrs.Length)
+			if(mBkgList.Count <= mBkgIndex)
 			{
 				RxHTTPRequester.LoadAssetBundleRequest(RxApplication.mThis, "Bkg Request", miPhoneBkgURLStrs[mBkgIndex], HandleAssetBundleCallBack);
 			}
@@ -1971,6 +1971,8 @@ int StateCloseWindows(RxState pState, float pTime)
 		mStates.Add("HandleFindStepsState", HandleFindStepsState, OnGUIStateNormal);
 		mStates.Add("HandleResumeStepsState", HandleResumeStepsState, OnGUIStateNormal);
 		mStates.Add("ExitStepsState", ExitStepsState, OnGUIStateNormal);
+		
+		mStates.Add("IOSViewer", GotoReLoadMoveInfo, OnGUIStateBlank);
 		
 		// The close sequence runs in order: close windows, fade out, save view time, release the
 		// camera, unload the move, then go back to the menu.

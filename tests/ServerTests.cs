@@ -17,12 +17,7 @@ public class ServerTests
 			using (TestHost lHost = new TestHost(lArgs))
 			{
 				lHost.Send("wait 6");
-				lHost.Click("Basic moves (cut)", "RxCategoryLabel");
-				lHost.Send("wait 1");
-				lHost.Click("1", "RxCategoryLabel");
-				lHost.Send("wait 1");
-				lHost.Click("Cutback 1", "RxLabelValue");
-				lHost.Send("wait 5");
+				lHost.OpenFirstMove();
 				lHost.Click("texture:btn_options");
 				lHost.Send("wait 1");
 				if (lStart == 0)

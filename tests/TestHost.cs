@@ -95,6 +95,17 @@ public sealed class TestHost : IDisposable
 		Assert.Fail("nothing on the screen shows " + pText);
 	}
 
+	/// From the menu of a started app to the first move of the first category's first level, playing.
+	public void OpenFirstMove()
+	{
+		Click("Basic moves (cut)", "RxCategoryLabel");
+		Send("wait 1");
+		Click("1", "RxCategoryLabel");
+		Send("wait 1");
+		Click("Cutback 1", "RxLabelValue");
+		Send("wait 5");
+	}
+
 	public void Dispose()
 	{
 		if (!mProcess.HasExited) { Send("quit"); }

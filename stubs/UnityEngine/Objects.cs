@@ -356,32 +356,31 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// Finds an active object by name, or by a path of names from a root object ("a/b").
+		/// Finds an active object by name, or by a path of names ("a/b": a b whose parent is an a).
 		public static GameObject Find(string pNameStr)
 		{
 			string[] lParts = pNameStr.Trim('/').Split('/');
+			string lRestStr = string.Join("/", lParts, 1, lParts.Length - 1);
 			foreach (GameObject lObject in Player.mScene.ToArray())
 			{
-				if (lParts.Length > 1)
-				{
-					if (lObject.name != lParts[0] || !lObject.activeInHierarchy) { continue; }
-					Transform lFound = lObject.transform.Find(string.Join("/", lParts, 1, lParts.Length - 1));
-					if (lFound != null && lFound.gameObject.activeInHierarchy) { return lFound.gameObject; }
-					continue;
-				}
-				GameObject lResult = lObject.FindInTree(pNameStr);
+				GameObject lResult = lObject.FindInTree(lParts[0], lRestStr);
 				if (lResult != null) { return lResult; }
 			}
 			return null;
 		}
 
-		GameObject FindInTree(string pNameStr)
+		GameObject FindInTree(string pNameStr, string pRestStr)
 		{
 			if (!mActive || mDestroyed) { return null; }
-			if (name == pNameStr) { return this; }
+			if (name == pNameStr)
+			{
+				if (pRestStr.Length == 0) { return this; }
+				Transform lFound = mTransform.Find(pRestStr);
+				if (lFound != null && lFound.gameObject.activeInHierarchy) { return lFound.gameObject; }
+			}
 			foreach (Transform lChild in mTransform.mChildren)
 			{
-				GameObject lFound = lChild.gameObject.FindInTree(pNameStr);
+				GameObject lFound = lChild.gameObject.FindInTree(pNameStr, pRestStr);
 				if (lFound != null) { return lFound; }
 			}
 			return null;

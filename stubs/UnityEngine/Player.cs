@@ -58,6 +58,17 @@ namespace UnityEngine
 		/// The entries that the last Repaint pass drew.
 		public static List<DrawEntry> DrawList { get { return new List<DrawEntry>(mDrawList); } }
 
+		/// The renderers that the frame shows: enabled, in active objects of the scene.
+		public static List<Renderer> VisibleRenderers
+		{
+			get
+			{
+				List<Renderer> lList = new List<Renderer>();
+				foreach (GameObject lObject in mScene.ToArray()) { lList.AddRange(lObject.GetComponentsInChildren<Renderer>()); }
+				return lList.FindAll(r => r.isVisible);
+			}
+		}
+
 		/// Input in GUI coordinates (origin top left), one event a frame.
 		public static void MouseMove(float pX, float pY) { Enqueue(EventType.MouseMove, pX, pY, KeyCode.None); }
 		public static void MouseDown(float pX, float pY) { Enqueue(EventType.MouseDown, pX, pY, KeyCode.None); }
