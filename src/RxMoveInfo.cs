@@ -201,8 +201,8 @@ public class RxMoveInfo
         {
             if (mMMMType == TMMMType.NONE)
             {
-                // Compares names ignoring case over the G1_MASTER_THE_BALL..G5_PERFECTION range. No match leaves NONE,
-                // which is retried on every read.
+                // Compares names ignoring case over the G1_MASTER_THE_BALL..G5_PERFECTION range. No
+                // match leaves NONE, which is retried on every read.
                 for (int i = (int)TMMMType.G1_MASTER_THE_BALL; i <= (int)TMMMType.G5_PERFECTION; i++)
                 {
                     if (string.Compare(mMMMTypeStr, ((TMMMType)i).ToString(), true) == 0)
