@@ -59,6 +59,11 @@ public class RxHandlerMenuPage : RxMenuPage
         mMovesPage = new RxMenuPageWizardMoves(mWizardRect);
         mMovesPage.SetCallBacks(MovesBtnHCB, MovesInfoCB);
         mActivePage = mCategoryPage;
+        // The shop's unlock file, when this device wrote it, unlocks its moves again.
+        if (RxApplication.mThis.mDatabase.GetUnlockCount() > 0)
+        {
+            RxApplication.mThis.mDatabase.SaveAvailable();
+        }
     }
 
     //------------------------------------------------------------------------
@@ -134,7 +139,7 @@ public class RxHandlerMenuPage : RxMenuPage
     private void MovesInfoCB(RxMenuPageWizardButton pBtn)
     {
         RxMenuPageWizardMovesButton lBtn = pBtn as RxMenuPageWizardMovesButton;
-        (ShowMessage(lBtn.name, lBtn.description, RxMoveMsgInfo.HandleCB, RxMoveMsgInfo.CreateDlg) as RxMoveMsgInfo).mSelectedButton = lBtn;
+        (ShowMessage(lBtn.move.Name, lBtn.description, RxMoveMsgInfo.HandleCB, RxMoveMsgInfo.CreateDlg) as RxMoveMsgInfo).mSelectedButton = lBtn;
     }
 
     private void ShopDlgCB(RxDialog pDlg, bool pOk, RxDialog.TDialogButtonClick pButton)
@@ -244,7 +249,8 @@ public class RxHandlerMenuPage : RxMenuPage
         {
             return 0;
         }
-        GUI.BeginGroup(mWizardRect);
+        // The outer group reaches the screen's bottom, so that the page dots below the pages are seen.
+        GUI.BeginGroup(new Rect(mWizardRect.x, mWizardRect.y, mWizardRect.width, FendaRoGUI.screen.height - mWizardRect.y));
         GUI.BeginGroup(new Rect(-mActivePage.scrollPosition.x, 0, mActivePage.mContentRect.width, mWizardRect.height));
         mActivePage.OnGUI(mWizardRect);
         GUI.EndGroup();

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +53,10 @@ public class MenuTests
 		Assert.True(TestApp.Shows("Moves of level 1."));
 		TestApp.Click("View");
 		Assert.True(TestApp.Shows("Cutback 1"));
+
+		TestApp.ClickInfo("texture:sel_btn_unlocked", null);
+		Assert.NotNull(TestApp.Find("Cutback 1", "RxLabelXL"));
+		TestApp.Click("texture:btn_quit");
 	}
 
 	[Fact]
@@ -101,6 +106,25 @@ public class MenuTests
 		finally
 		{
 			BillingService.Clear();
+		}
+
+		// The next start on the same data: a web player, whose page dots lie below the pages.
+		string lData = Path.Combine(TestApp.DataFolder, "next-start");
+		string lUnlock = Path.Combine(RxStoreKit.mThis.downloadFolder, "T3Sports3DlLtd");
+		Directory.CreateDirectory(Path.Combine(lData, RxStoreKit.mThis.downloadFolder));
+		File.Copy(Path.Combine(Application.persistentDataPath, lUnlock), Path.Combine(lData, lUnlock));
+		using (TestHost lHost = new TestHost("--server", TestApp.ServerURL, "--platform", "WindowsWebPlayer", "--width", "1024", "--height", "768", "--data", lData))
+		{
+			lHost.Send("wait 6");
+			lHost.Click("Basic moves (turn away)", "RxCategoryLabel");
+			lHost.Send("wait 1");
+			lHost.Click("texture:ipage1");
+			lHost.Send("wait 1");
+			lHost.Click("26", "RxCategoryLabel");
+			lHost.Send("wait 1");
+			lHost.Click("Turn away 26", "RxLabelValue");
+			lHost.Send("wait 5");
+			Assert.Contains("Pause", string.Join("\n", lHost.Screen()));
 		}
 	}
 
