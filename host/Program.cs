@@ -61,7 +61,7 @@ public static class Program
 					float x1 = Number(lParts[1]), y1 = Number(lParts[2]), x2 = Number(lParts[3]), y2 = Number(lParts[4]);
 					Player.MouseMove(x1, y1);
 					Player.MouseDown(x1, y1);
-					for (int i = 1; i <= 10; i++) { Player.MouseDrag(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10); }
+					for (int i = 1; i <= 30; i++) { Player.MouseDrag(x1 + (x2 - x1) * i / 30, y1 + (y2 - y1) * i / 30); }
 					Player.MouseUp(x2, y2);
 					Player.Run(0.1f);
 					break;

@@ -33,6 +33,8 @@ public static class Scene
 			lBackground.name = "skin_" + lName;
 			GUIStyle lStyle = new GUIStyle { font = lFonts[(int)TAppFont.NORM14], wordWrap = lName.Contains("text") };
 			lStyle.normal.background = lBackground;
+			// A window's art: a title bar that holds its close icon, and a frame.
+			if (lName == "window") { lStyle.border = new RectOffset { left = 8, right = 8, top = 48, bottom = 8 }; }
 			lSkin.SetStyle(lName, lStyle);
 		}
 

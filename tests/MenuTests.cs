@@ -120,6 +120,12 @@ public class MenuTests
 			lHost.Send("wait 1");
 			lHost.Click("texture:ipage1");
 			lHost.Send("wait 1");
+			Assert.Contains("\"26\" RxCategoryLabel", string.Join("\n", lHost.Screen()));
+			lHost.Send("drag 100 300 900 300");
+			lHost.Send("wait 2");
+			Assert.DoesNotContain("\"26\" RxCategoryLabel", string.Join("\n", lHost.Screen()));
+			lHost.Send("drag 900 300 100 300");
+			lHost.Send("wait 2");
 			lHost.Click("26", "RxCategoryLabel");
 			lHost.Send("wait 1");
 			lHost.Click("Turn away 26", "RxLabelValue");

@@ -22,16 +22,17 @@ public class ServerTests
 				lHost.Send("wait 1");
 				if (lStart == 0)
 				{
-					Assert.Contains("slider 213 136 205 72 \"0.5\" HorizontalSlider", lHost.Screen());
-					lHost.Send("click 377 172");
+					Assert.Contains("slider 213 161 197 55 \"0.5\" HorizontalSlider", lHost.Screen());
+					lHost.Send("drag 230 190 370 190");
+					Assert.Contains("window 8 40 409 240 \"Settings\" window", lHost.Screen());
 					lHost.Click("High");
-					lHost.Click("OK");
+					lHost.Click("texture:btn_close");
 					lHost.Send("wait 1");
 				}
 				else
 				{
-					Assert.Contains("slider 213 136 205 72 \"0.8\" HorizontalSlider", lHost.Screen());
-					Assert.Contains("toggle-on 213 88 205 24 \"High\" toggle", lHost.Screen());
+					Assert.Contains("slider 213 161 197 55 \"0.8\" HorizontalSlider", lHost.Screen());
+					Assert.Contains("toggle-on 213 136 197 24 \"High\" toggle", lHost.Screen());
 				}
 			}
 		}

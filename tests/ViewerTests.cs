@@ -137,10 +137,10 @@ public class ViewerTests
 	public void TheShirtButtonChangesTheShirtAndWalkLinesShowNumberIconsThatPickAPlayer()
 	{
 		Open("Cutback 1");
-		string lShirt = Texture("Footballer_High01");
+		Assert.Equal("billboard1_512", Texture("Footballer_High01"));
 		TestApp.Click("texture:Change_Shirt");
 		Player.Run(0.2f);
-		Assert.NotEqual(lShirt, Texture("Footballer_High01"));
+		Assert.Equal("billboard2_512", Texture("Footballer_High01"));
 
 		Assert.False(TestApp.Shows("texture:1-H"));
 		TestApp.Click("texture:walk_lines");

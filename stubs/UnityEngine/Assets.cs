@@ -301,6 +301,7 @@ namespace UnityEngine
 			set { mMaterials = (Material[])value.Clone(); mInstanced = true; }
 		}
 
+		/// A material set here may be shared with other renderers: the getter then uses a copy.
 		public Material material
 		{
 			get { Material[] m = materials; return m.Length > 0 ? m[0] : null; }
@@ -308,6 +309,7 @@ namespace UnityEngine
 			{
 				if (mMaterials.Length == 0) { mMaterials = new Material[1]; }
 				mMaterials[0] = value;
+				mInstanced = false;
 			}
 		}
 	}

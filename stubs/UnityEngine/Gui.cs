@@ -282,12 +282,14 @@ namespace UnityEngine
 			return enabled && Input.GetMouseButton(0) && lScreen.Contains(Input.mGUIMouse) && lScreen.Contains(mDownMouse);
 		}
 
-		/// Pressed or dragged from inside the rect in this pass.
+		/// Pressed or dragged from inside the rect in this pass; the control takes a mouse-down inside it.
 		static bool Dragging(Rect pRect)
 		{
 			Event e = Current;
 			if (!enabled || (e.mType != EventType.MouseDown && e.mType != EventType.MouseDrag)) { return false; }
-			return Visible(pRect).Contains(mDownMouse);
+			if (!Visible(pRect).Contains(mDownMouse)) { return false; }
+			if (e.mType == EventType.MouseDown) { e.mUsed = true; }
+			return true;
 		}
 
 		/// Children are placed from the group's corner and shown only inside it.
@@ -430,7 +432,8 @@ namespace UnityEngine
 			return pText;
 		}
 
-		/// The window's function draws inside it; DragWindow moves it with a drag that began in it.
+		/// The window's function draws inside it; DragWindow moves it with a drag that began in it
+		/// on no control.
 		public static Rect Window(int pId, Rect pRect, WindowFunction pFunction, string pTitle, GUIStyle pStyle)
 		{
 			Draw("window", pRect, pTitle, pStyle);
@@ -457,7 +460,7 @@ namespace UnityEngine
 		{
 			Event e = Current;
 			Rect lWindow = new Rect(0, 0, mWindowRect.width, mWindowRect.height);
-			if (e.mType == EventType.MouseDown && enabled && ToScreen(lWindow).Contains(e.mMouse)) { mDragWindow = mWindowId; }
+			if (e.mType == EventType.MouseDown && !e.mUsed && enabled && ToScreen(lWindow).Contains(e.mMouse)) { mDragWindow = mWindowId; }
 			if (e.mType == EventType.MouseDrag && mDragWindow == mWindowId)
 			{
 				Vector2 lNow = LocalMouse(e.mMouse), lBefore = LocalMouse(Input.mLastGUIMouse);
