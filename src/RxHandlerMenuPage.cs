@@ -249,7 +249,7 @@ public class RxHandlerMenuPage : RxMenuPage
         {
             return 0;
         }
-        // The outer group reaches the screen's bottom, so that the page dots below the pages are seen.
+        // The outer group reaches the screen's bottom, so the page dots below the pages show.
         GUI.BeginGroup(new Rect(mWizardRect.x, mWizardRect.y, mWizardRect.width, FendaRoGUI.screen.height - mWizardRect.y));
         GUI.BeginGroup(new Rect(-mActivePage.scrollPosition.x, 0, mActivePage.mContentRect.width, mWizardRect.height));
         mActivePage.OnGUI(mWizardRect);

@@ -282,7 +282,8 @@ namespace UnityEngine
 			return enabled && Input.GetMouseButton(0) && lScreen.Contains(Input.mGUIMouse) && lScreen.Contains(mDownMouse);
 		}
 
-		/// Pressed or dragged from inside the rect in this pass; the control takes a mouse-down inside it.
+		/// Pressed or dragged from inside the rect in this pass; the control takes a mouse-down
+		/// inside it.
 		static bool Dragging(Rect pRect)
 		{
 			Event e = Current;
