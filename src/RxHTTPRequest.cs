@@ -124,7 +124,8 @@ public class RxHTTPTextureManager
 
     /// <summary>
     /// Load callback; pUserData is the RxTextureRequest that started the load. The request is taken
-    /// off the queue only after its subscribers have been notified.
+    /// off the queue before its subscribers are notified, so one that asks for the name again
+    /// queues a new request.
     /// </summary>
     public void AddTexture(bool pIsOk, string pNameStr, object pUserData, Texture2D pTexture)
     {
@@ -133,12 +134,12 @@ public class RxHTTPTextureManager
 
         if (pUserData != null)
         {
-            //draw texture now.
             RxTextureRequest pRow = (RxTextureRequest)pUserData;
-            pRow.Broadcast(pIsOk, pTexture);
-
             //remove the task from the stack.
             mStack.Remove(pRow);
+
+            //draw texture now.
+            pRow.Broadcast(pIsOk, pTexture);
         }
     }
 

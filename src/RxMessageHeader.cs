@@ -54,12 +54,12 @@ public class RxMessageHeader
 	
 
     /// <summary>
-    /// Reads from index 0 of aBuffer; aOffset is not applied. Throws if the buffer is null or
-    /// shorter than HeaderSize.
+    /// Reads from index aOffset of aBuffer. Throws if the buffer is null or holds fewer than
+    /// HeaderSize bytes from aOffset on.
     /// </summary>
     public bool ReadFromBuffer( byte[] aBuffer, int aOffset )
     {
-        MemoryStream Stream = new MemoryStream( aBuffer, 0, aBuffer.Length );
+        MemoryStream Stream = new MemoryStream( aBuffer, aOffset, aBuffer.Length - aOffset );
 
         BinaryReader Reader = new BinaryReader( Stream);
         _TLW    = Reader.ReadInt32();

@@ -68,8 +68,9 @@ public class RxMoveDownloadMgr : MonoBehaviour {
 				if (!info.isAssetAvailable)
 				{
 					// Only flags the move here; the actual request is made in "ContinueDownload",
-					// one move per pass.
+					// one move per pass. A move whose download failed earlier is tried again.
 					info.mDownloadRequest=true;
+					info.mDownloading=false;
 				}
 			}
 		}
@@ -89,7 +90,8 @@ public class RxMoveDownloadMgr : MonoBehaviour {
 				RxMoveInfo info=pair.Value;
 				if (info!=null)
 				{
-					if (info.mDownloadRequest)
+					// A move whose download failed in this pass keeps mDownloading and is skipped.
+					if (info.mDownloadRequest && !info.mDownloading)
 					{
 						string	urlStr=CONTENT_URL+info.AssetZipNameStr;
 						// Packs zip name and id as "name;id;" so the callback can find the move
@@ -107,8 +109,9 @@ public class RxMoveDownloadMgr : MonoBehaviour {
 					}
 				}
 			}
-			// Reached only when no move still has a pending request.
-			pState.Goto("Idle");
+			// Reached when no move is left to request. Moves that failed keep their request and
+			// are flagged again after the wait.
+			pState.Goto(RxMoveDatabase.mThis.GetTotalDownloadRequest()>0 ? "WaitForContinue" : "Idle");
 		}
 		else
 		{
@@ -136,7 +139,7 @@ public class RxMoveDownloadMgr : MonoBehaviour {
 		}
 		else
 		{
-			hasFailed=false;
+			hasFailed=true;
 			pState.Goto("Idle");
 			return 0;
 		}
@@ -163,7 +166,7 @@ public class RxMoveDownloadMgr : MonoBehaviour {
 	{
 		if (pState.GetTimeActive()>MAX_INTERNET_CHECK_DELAY)
 		{
-			pState.Goto("ContinueDownload");
+			pState.Goto("StartDownload");
 		}
 		return 0;
 	}
@@ -247,7 +250,7 @@ public class RxMoveDownloadMgr : MonoBehaviour {
 			hasFailed=true;
 		}
 		// Reached on failure and on a reply whose user data or id does not match a move; the move
-		// keeps its request flag, so the bulk loop tries it again.
+		// keeps its request flag, so the bulk loop tries it again after its wait.
 		mErrorMsg="Fout tijdens het downloaden. Er wordt later geprobeerd";
 
 		UnityEngine.Debug.LogError("Failed downloading "+pUserDataStr);			

@@ -157,7 +157,7 @@ UnityEngine.Debug.Log("Max Res = "+lMaxRes+", platform: "+aSimPlatform);
 					mIsMobile = false;
 					// Any other real platform lands here; mScreenSizeInPoints stays zero, so
 					// maxScreenSizeInPoints is 0 and IsiPhone5 is false.
-					mIsHiRes = (lMaxRes < 960);
+					mIsHiRes = (lMaxRes > 960);
 				}
 				break;
 		case TSimPlatform.IOS_MOBILE:
@@ -380,8 +380,7 @@ RxDebug.Log("Unload:"+mNameStr+":"+lValue);
 	}
 	public bool AddAsset(string pAssetStr)
 	{
-		// Returns false when already loaded, so GetOrAddTexture returns null for a texture already
-		// loaded through the same handler.
+		// Returns false when already loaded; GetOrAddTexture then returns the texture loaded before.
 		if (IsInstantiated(pAssetStr)) return false;
 		UnityEngine.Texture lTexture = (UnityEngine.Texture) UnityEngine.Resources.Load(pAssetStr);
 		RxAssets.AddDebug(pAssetStr,lTexture);
@@ -463,7 +462,8 @@ RxDebug.Log("Unload:"+mNameStr+":"+mInstantiatedAssetList.Count+" elements left"
 			RxDebug.Log("RxResourceHandler.GetOrAddTexture: not found:"+pAssetStr);
 			return null;
 		}
-		if (!lHandler.AddAsset(pAssetStr)) return null;
+		// False means loaded before: the loaded texture is returned all the same.
+		lHandler.AddAsset(pAssetStr);
 		return RxAssets.GetTexture(pAssetStr);
 	}
 	public static RxResourceHandler Get(List<RxResourceHandler> pList, string pNameStr)

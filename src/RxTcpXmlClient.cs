@@ -38,6 +38,7 @@ public class RxTcpXmlClient
     private bool mReceiving;
 
     private Thread mListenThread;
+    private Thread mCloseThread;
     private object RealCloseLocker = new object();
     private object CloseLocker = new object();
 
@@ -83,6 +84,9 @@ public class RxTcpXmlClient
         }
 
         Debug.Log("Connecting: " + aAddress + ":" + aPort);
+        // A close still under way ends first, so it shuts down the old client and not the new
+        // one. On the listen thread itself it can't end before this call returns.
+        if (mCloseThread != null && Thread.CurrentThread != mListenThread) mCloseThread.Join();
         mConnectDone.Reset();
 
         // A fresh TcpClient is made for each attempt, because a closed TcpClient cannot be
@@ -101,6 +105,8 @@ public class RxTcpXmlClient
         }
         try {
             mStream = mSocketClient.GetStream();
+            // Bytes kept from an earlier connection are no part of this one.
+            mTotalCountRead = 0;
             // mConnected must be true before StartListen, since the listen loop exits at once
             // while it is false.
             mConnected = true;
@@ -166,8 +172,8 @@ public class RxTcpXmlClient
 
             mReceiving = false;
             // Polls once per millisecond. The loop ends when mConnected is cleared, the stop event
-            // is set or a receive reports failure. mReceiveDone is set on every exit path so
-            // WaitToCloseThread can proceed.
+            // is set, a receive reports failure or the peer closes the connection. mReceiveDone is
+            // set on every exit path so WaitToCloseThread can proceed.
             while (mConnected)
             {
                 if (mStopListenEvent.WaitOne(0, false)) {
@@ -175,6 +181,13 @@ public class RxTcpXmlClient
                 }
 
                 Thread.Sleep(1);
+                // A socket that is readable with no data left has been closed by the peer.
+                if (mSocketClient.Client.Poll(0, SelectMode.SelectRead) && !mStream.DataAvailable)
+                {
+                    Close();
+                    NotifyDisconnect();
+                    break;
+                }
                 if (mStream.CanRead && mStream.DataAvailable && !mReceiving) 
                 {
                     mReceiving = true;
@@ -266,8 +279,8 @@ public class RxTcpXmlClient
 
             // Shutdown runs on a separate thread that waits for the listener to finish first.
             // Close therefore returns at once, even when called from the listen thread itself.
-            var thread = new Thread(WaitToCloseThread);
-            thread.Start();
+            mCloseThread = new Thread(WaitToCloseThread);
+            mCloseThread.Start();
         }
     }//Close
 
@@ -330,8 +343,7 @@ public class RxTcpXmlClient
 
         try{
             if (mOnStringMessage != null) {
-                // Decodes the whole given range, so the terminating zero byte and anything after
-                // it are passed to the string conversion too.
+                // Decodes the given range: one message without its terminating zero byte.
                 string str = RxConversion.ASCIIBufferToString(aBuffer, aOffset, aLength);
                 mOnStringMessage(this, str);
             }
@@ -349,6 +361,13 @@ public class RxTcpXmlClient
     static int lMsgCount;
 
     /// <summary>
+    /// The bytes read and not yet delivered: the start of a message whose zero has not come yet,
+    /// and the messages after the one delivered. They are kept from one call to the next.
+    /// </summary>
+    private byte[] mBuffer = new byte[16384];
+    private int mTotalCountRead = 0;
+
+    /// <summary>
     /// Returns the absolute index of the first zero byte within [aOffset, aOffset + aLength), or -1
     /// if there is none. A zero length always yields -1.
     /// </summary>
@@ -362,10 +381,10 @@ public class RxTcpXmlClient
     }
 
     /// <summary>
-    /// Reads from the stream into one 16384-byte buffer until a chunk contains a zero byte or
-    /// pTimeOutSeconds pass. Everything read so far, from offset 0 to the total, goes to
-    /// MessageReceivedCallback in one call. Bytes after the first zero are not split into separate
-    /// messages.
+    /// Reads from the stream into mBuffer, after the bytes kept there, until it holds a zero byte
+    /// or pTimeOutSeconds pass. The first message, up to that zero, goes to
+    /// MessageReceivedCallback; the bytes after it are kept for the next call, as are those of a
+    /// message whose zero has not come when the time runs out.
     /// </summary>
     private bool ReceiveMessage(int pTimeOutSeconds)  { 
 
@@ -373,9 +392,8 @@ public class RxTcpXmlClient
         if (!mConnected) return false;
 
         int lCountRead = 0;
-        int lTotalCountRead = 0;
-        int lBufferSize = 16384;
-        byte[] buffer = new byte[lBufferSize];
+        // The kept bytes may already hold a whole message.
+        int lZeroStringIndex = FindZeroString(mBuffer, 0, mTotalCountRead);
 
         if (mStream.CanRead)
         {
@@ -384,13 +402,13 @@ public class RxTcpXmlClient
 
             while (true)
             {
-                if (mStream.DataAvailable)
+                if (lZeroStringIndex < 0 && mStream.DataAvailable)
                 {
+                    // The buffer doubles when it is full, so a longer message is kept whole.
+                    if (mTotalCountRead == mBuffer.Length) Array.Resize(ref mBuffer, mBuffer.Length * 2);
                     try
                     {
-                        // The read size shrinks as the buffer fills. Once all 16384 bytes are
-                        // used, the requested count is zero.
-                        lCountRead = mStream.Read(buffer, lTotalCountRead, lBufferSize - lTotalCountRead);
+                        lCountRead = mStream.Read(mBuffer, mTotalCountRead, mBuffer.Length - mTotalCountRead);
                     }
                     catch (Exception ex)
                     {
@@ -400,17 +418,18 @@ public class RxTcpXmlClient
 
                     // Only the newly read span is searched. For example, after 100 bytes already
                     // held and 20 more read, indices 100 to 119 are checked.
-                    int lZeroStringIndex = FindZeroString(buffer, lTotalCountRead, lCountRead);
-                    lTotalCountRead = lTotalCountRead + lCountRead;
-
-                    // The whole accumulated buffer is delivered, not only the part up to the zero
-                    // byte.
-                    if ((lCountRead >= 0) && (lZeroStringIndex >= 0))
-                    { 
-                        lMsgCount++;
-                        MessageReceivedCallback(buffer, 0, lTotalCountRead);
-                        return true;
-                    }
+                    lZeroStringIndex = FindZeroString(mBuffer, mTotalCountRead, lCountRead);
+                    mTotalCountRead = mTotalCountRead + lCountRead;
+                }
+                // Only the message up to the zero byte is delivered; the bytes after it move to
+                // the buffer's start.
+                if ((lCountRead >= 0) && (lZeroStringIndex >= 0))
+                { 
+                    lMsgCount++;
+                    MessageReceivedCallback(mBuffer, 0, lZeroStringIndex);
+                    mTotalCountRead = mTotalCountRead - lZeroStringIndex - 1;
+                    Array.Copy(mBuffer, lZeroStringIndex + 1, mBuffer, 0, mTotalCountRead);
+                    return true;
                 }
                 // The timeout is checked on every pass, even when no data arrived. The loop spins
                 // without sleeping until data comes, the time runs out or the connection drops.
@@ -436,14 +455,14 @@ public class RxTcpXmlClient
 
         if (mStream.CanRead)
         {
-            // A 5-second ReceiveMessage is repeated while more data is already waiting. Its false
-            // result is ignored, so this method returns true unless the stream is missing or the
-            // client is disconnected on entry.
+            // A 5-second ReceiveMessage is repeated while more data is waiting or kept. Its false
+            // result is ignored, as the bytes of a message not yet whole stay kept, so this method
+            // returns true unless the stream is missing or the client is disconnected on entry.
             while (true)
             {
             ReceiveMessage(5);
             if (!mConnected) break;
-            if (!mStream.DataAvailable) break;
+            if (!mStream.DataAvailable && FindZeroString(mBuffer, 0, mTotalCountRead) < 0) break;
             }
         }
         mReadingDone.Set();

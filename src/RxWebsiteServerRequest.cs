@@ -72,6 +72,12 @@ public class RxWebsiteServerRequest
 	private void HandleDisconnectMessage( RxTcpXmlClient pSocket)
 	{
 		Debug.Log("Disconnected from website server connection..");
+		// The server closed before it replied: the user callback gets null, as for a failed
+		// connection.
+		if ( mCallBack != null)
+		{
+			mCallBack( null);
+		}
 	}
 	
 	private void HandleConnectMessage( RxTcpXmlClient pSocket, bool pSuccess)
@@ -84,9 +90,12 @@ public class RxWebsiteServerRequest
 		else 
 		{
 			Debug.LogError( "Failed to connected to website server connection..");
-			// No user callback is made on a failed connection, so callers are never notified of
-			// it.
+			// The user callback gets null for a failed connection, so callers learn of it.
 			mSocket.Close();
+			if ( mCallBack != null)
+			{
+				mCallBack( null);
+			}
 		}
 	}
 	

@@ -122,6 +122,24 @@ public class DataTests
 		}
 	}
 
+	/// A texture of a resource set is loaded on the first ask and handed out on every later one.
+	[Fact]
+	public void AResourceSetHandsOutItsTextureOnEveryAsk()
+	{
+		TestApp.Start();
+		RxResourceHandler.mInfoList = RxResourceHandler.Init(new List<string> { "name=menu;id=1;list=loading,ipage_sm;" });
+		try
+		{
+			Texture lFirst = RxResourceHandler.GetOrAddTexture("loading");
+			Assert.NotNull(lFirst);
+			Assert.Same(lFirst, RxResourceHandler.GetOrAddTexture("loading"));
+		}
+		finally
+		{
+			RxResourceHandler.mInfoList = null;
+		}
+	}
+
 	[Fact]
 	public void TheDatabaseHoldsTheTreesOfTheData()
 	{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 /// The start: the init manager, the app's states up to the menu, and a failed start.
@@ -56,6 +57,31 @@ public class StartTests
 			Assert.Contains("NullReferenceException", lScreen);
 		}
 		Directory.Delete(lCopy, true);
+	}
+
+	/// On desktops and web players a screen above 960 pixels is drawn scaled up from the design size.
+	[Fact]
+	public void OnAWebPlayerAScreenAbove960PixelsIsHiRes()
+	{
+		RxApplicationSettings lSettings = new RxApplicationSettings();
+		try
+		{
+			Player.Platform = RuntimePlatform.WindowsWebPlayer;
+			Player.ScreenWidth = 1920;
+			Player.ScreenHeight = 1080;
+			lSettings.Init(RxApplicationSettings.TSimPlatform.NONE);
+			Assert.True(lSettings.IsHiRes);
+			Player.ScreenWidth = 800;
+			Player.ScreenHeight = 600;
+			lSettings.Init(RxApplicationSettings.TSimPlatform.NONE);
+			Assert.False(lSettings.IsHiRes);
+		}
+		finally
+		{
+			Player.Platform = RuntimePlatform.Android;
+			Player.ScreenWidth = 800;
+			Player.ScreenHeight = 480;
+		}
 	}
 
 	/// A tablet asks the server for its settings; when that fails the start ends on the fatal screen.

@@ -201,6 +201,40 @@ public class ViewerTests
 		}
 	}
 
+	/// The download manager with a move whose package the server doesn't hold, put first.
+	[Fact]
+	public void ADownloadFailsWhenTheConnectionDropsAndABulkDownloadGoesPastAFailingPackage()
+	{
+		TestApp.Start();
+		RxMoveDownloadMgr lDownloads = RxMoveDownloadMgr.mThis;
+		int lFirst = RxMoveDatabase.mCompleteMoveList.Keys.First();
+		RxMoveInfo lKept = RxMoveDatabase.mCompleteMoveList[lFirst];
+		RxMoveInfo lMissing = new RxMoveInfo(lFirst);
+		lMissing.mFNameStr = "missing";
+		RxMoveDatabase.mCompleteMoveList[lFirst] = lMissing;
+		try
+		{
+			// The connection drops after the download is asked for, before its state runs.
+			lDownloads.StartDownload(lFirst);
+			Player.Reachability = NetworkReachability.NotReachable;
+			Player.Run(0.3f);
+			Assert.True(lDownloads.hasFailed);
+			Player.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+			lDownloads.mStates.Goto("StartDownload");
+			for (int i = 0; i < 600 && !lDownloads.mStates.IsState("WaitForContinue"); i++) { Player.Run(0.05f); }
+			Assert.Equal("WaitForContinue", lDownloads.mStates.GetCurrentState());
+			Assert.True(lMissing.mDownloadRequest);
+			Assert.All(RxMoveDatabase.mCompleteMoveList.Values.Where(m => m != lMissing), m => Assert.True(m.isAssetAvailable, m.Name));
+		}
+		finally
+		{
+			Player.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			lDownloads.mStates.Goto("Idle");
+			RxMoveDatabase.mCompleteMoveList[lFirst] = lKept;
+		}
+	}
+
 	[Fact]
 	public void EscapeReturnsToTheMenuBookingTheViewTimeToTheMoveShown()
 	{
