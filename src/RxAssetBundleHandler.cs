@@ -586,12 +586,9 @@ public class RxAssetBundleHandler
     public static Texture GetOrAddTexture(string pAssetStr)
     {
         if (pAssetStr == string.Empty)
-        {
-            GameObject lObj = null;
-            lObj.transform.parent = null;
-        }
+            return null;
         // Null is returned if no listed package names the asset, that package is not loaded, or
-        // AddAsset refuses, which includes the asset having already been added.
+        // AddAsset refuses; an asset added before is returned all the same.
         RxAssetBundleHandler lHandler = GetAssetBundleContaining(pAssetStr);
 
         if (lHandler == null)
@@ -603,7 +600,7 @@ public class RxAssetBundleHandler
         {
             return null;
         }
-        if (!lHandler.AddAsset(pAssetStr))
+        if (!lHandler.AddAsset(pAssetStr) && !lHandler.IsInstantiated(pAssetStr))
         {
             return null;
         }

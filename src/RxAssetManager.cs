@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class RxAssetManager : MonoBehaviour
@@ -87,6 +88,10 @@ public class RxAssetManager : MonoBehaviour
         {
             mConeSelectId = -1;
         }
+        else if (aId >= 0 && aId < mConeSelectId)
+        {
+            mConeSelectId--;
+        }
 
         // The object is removed from both lists before it is destroyed, so the line refresh below
         // never visits a destroyed cone.
@@ -108,8 +113,8 @@ public class RxAssetManager : MonoBehaviour
     {
         get
         {
-            // mConeSelectId is an index into mConeList, so any removal that shifts later entries
-            // also moves the selection to a different cone.
+            // mConeSelectId is an index into mConeList; ConeDelete moves it down with the entries
+            // that follow a removed cone.
             return mConeSelectId < 0 ? null : mConeList[mConeSelectId];
         }
     }
@@ -187,9 +192,8 @@ public class RxAssetManager : MonoBehaviour
                 if (aConeHandler != null)
                 {
                     // Each record ends with ':', so two cones give "1.5,-2,3,1:0,4.25,0,0:";
-                    // "0.##" keeps at most two decimals, and the text uses the current culture's
-                    // decimal separator.
-                    mConeBuildStr += string.Format("{0:0.##},{1:0.##},{2},{3}:",
+                    // "0.##" keeps at most two decimals, always with a decimal point.
+                    mConeBuildStr += string.Format(CultureInfo.InvariantCulture, "{0:0.##},{1:0.##},{2},{3}:",
                         aObj.transform.position.x, 
                         aObj.transform.position.z,
                         aConeHandler.mColorIndex, (int)aConeHandler.Mode
@@ -198,7 +202,7 @@ public class RxAssetManager : MonoBehaviour
                 else
                 {
                     // A cone without a handler is saved with colour 0 and mode 0.
-                    mConeBuildStr += string.Format("{0:0.##},{1:0.##},0,0:", aObj.transform.position.x, aObj.transform.position.z);
+                    mConeBuildStr += string.Format(CultureInfo.InvariantCulture, "{0:0.##},{1:0.##},0,0:", aObj.transform.position.x, aObj.transform.position.z);
                 }
             }
         }
@@ -468,8 +472,8 @@ public class RxAssetManager : MonoBehaviour
         switch(aAppLayout)
         {
         case TRxAppLayout.IPHONE3:
-            // Descending order matters because the larger slots copy from slots 0 to 2, which must
-            // still hold their original fonts when they are read.
+            // Descending order matters because the larger slots copy from slots 0 to 2 and 4 to 6,
+            // which must still hold their original fonts when they are read.
             for (int i = m_Fonts.Length - 1; i >= 0; i--)
             {
                 switch((TAppFont)i)
@@ -488,21 +492,21 @@ public class RxAssetManager : MonoBehaviour
                 case TAppFont.NORM10:
                     continue;
                 case TAppFont.NORM14:
-                    m_Fonts[i] = m_Fonts[0];
+                    m_Fonts[i] = m_Fonts[4];
                     continue;
                 case TAppFont.NORM18:
-                    m_Fonts[i] = m_Fonts[1];
+                    m_Fonts[i] = m_Fonts[5];
                     continue;
                 case TAppFont.NORM22:
-                    m_Fonts[i] = m_Fonts[2];
+                    m_Fonts[i] = m_Fonts[6];
                     continue;
                 }
             }
             break;
         case TRxAppLayout.IPHONE:
             // Ascending order means slot 0 takes slot 1 before slot 1 is overwritten by slot 2,
-            // and so on, so each slot receives the next size up; slot 4 then reads slots that are
-            // already shifted.
+            // and so on, so each slot receives the next size up; slots 4 to 6 do the same from
+            // slots 5 to 7.
             for (int i = 0; i < m_Fonts.Length; i++)
             {
                 switch((TAppFont)i)
@@ -519,13 +523,13 @@ public class RxAssetManager : MonoBehaviour
                 case TAppFont.BOLD22:
                     continue;
                 case TAppFont.NORM10:
-                    m_Fonts[i] = m_Fonts[1];
+                    m_Fonts[i] = m_Fonts[5];
                     continue;
                 case TAppFont.NORM14:
-                    m_Fonts[i] = m_Fonts[2];
+                    m_Fonts[i] = m_Fonts[6];
                     continue;
                 case TAppFont.NORM18:
-                    m_Fonts[i] = m_Fonts[3];
+                    m_Fonts[i] = m_Fonts[7];
                     continue;
                 case TAppFont.NORM22:
                     continue;

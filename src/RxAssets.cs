@@ -142,7 +142,7 @@ public class RxAssets
     }
     public static Texture2D GetOrAddTexture2Debug(string pTagStr)
     {
-        RxDebug.Log("GetOrAddTexture2Debug:[" + pTagStr.ToLower()+"] searching..");
+        RxDebug.Log("GetOrAddTexture2Debug:[" + (pTagStr == null ? null : pTagStr.ToLower()) + "] searching..");
         try
         {
             if (string.IsNullOrEmpty(pTagStr))
@@ -267,12 +267,12 @@ public class RxAssets
         if (mSceneAssets.ContainsKey(pTagStr))
         {
             mSceneAssets.Remove(pTagStr);
-            Resources.UnloadAsset(pGameObject);
+            GameObject.Destroy(pGameObject);
         }
         else if (mSceneAssets.ContainsKey(pTagStr + pGameObject.name))
         {
             mSceneAssets.Remove(pTagStr + pGameObject.name);
-            Resources.UnloadAsset(pGameObject);
+            GameObject.Destroy(pGameObject);
         }
         else
         {

@@ -45,14 +45,13 @@ public class RxHttpAudio
     
     private void PlayOnLoad(bool pOk, string pUserDataStr, RxHttpAudio pAudio)
     {
-        Play();
+        if (pOk) Play();
     }
 
     public void HandleLoadCallBack(bool pOk, string pUserDataStr, AudioClip pClip)
     {
         mLoadingAudio = false;
-        // This flag is set to true on success, so it does not mean that an error occurred.
-        mLoadingError = pOk;
+        mLoadingError = !pOk;
         if (pOk)
         {
             mClip = pClip;
@@ -61,8 +60,7 @@ public class RxHttpAudio
         {
             Debug.LogError("could not load [" + mURLStr + "]");
         }
-        // The callback runs even on failure; PlayOnLoad then calls Play, which starts another Load
-        // while mClip is still null.
+        // The callback runs even on failure; PlayOnLoad then plays nothing.
         if (mHLFCB != null) mHLFCB(pOk, pUserDataStr, this);
     }
 

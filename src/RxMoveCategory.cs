@@ -180,6 +180,7 @@ public class RxMoveSkills
 
     public RxMoveSkills(string pName, RxHandlerMenuPage.TIOSAppType pType)
     {
+        name = pName;
         mList = new List<RxMoveCategory>();
         mType = pType;
     }

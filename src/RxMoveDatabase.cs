@@ -363,6 +363,7 @@ public class RxMoveDatabase
 		if(mReadStream != null)
 		{
 			mSaveFileBuffer = mReadStream.ReadToEnd();
+			mReadStream.Close();
 			Debug.Log("File Read: " + mSaveFileBuffer);
 		}
 		mReadStream = null;

@@ -25,8 +25,7 @@ public class RxMoveInfo
         }
     }
     /// <summary>
-    /// Only flips the cached flag to true; once a file has been seen, deleting it later still
-    /// reports true here.
+    /// Only flips the cached flag to true; RemoveDlcAsset clears it when it deletes the file.
     /// </summary>
     public bool isAssetAvailable
     {
@@ -158,8 +157,7 @@ public class RxMoveInfo
                 for (int i = 0; i < (int)TCategoryCodeType.COUNT; i++)
                 {
                     TCategoryCodeType type = (TCategoryCodeType)i;
-                    // mCatList is set only by FromUpdateMessage; an invalid move never sets it,
-                    // and ContainsCategory would then iterate a null array.
+                    // mCatList is set only by FromUpdateMessage; an invalid move keeps it empty.
                     if (ContainsCategory(type.ToString()))
                     {
                         mCacheCategoryTypeStr += s + RxTranslations.Get("NAME", type.ToString());
@@ -251,7 +249,7 @@ public class RxMoveInfo
 
     bool mHasOpponent = false;
     bool mHasFriendly = false;
-    string[] mCatList;
+    string[] mCatList = new string[0];
 
     bool mLocked = true;
     public bool mDownloading = false;
@@ -403,6 +401,7 @@ public class RxMoveInfo
         string path = MakeDlcPath(mFNameStr);
         FileInfo info = new FileInfo(path);
         info.Delete();
+        mIsLocalAssetAvailable = false;
         mLocked = true;
     }
 
