@@ -121,7 +121,7 @@ public class RxBallUpdater : MonoBehaviour
                     // A jump faster than the limit, or a sphere below y 0, keeps the previous
                     // drawn position for this frame.
                     if( lOldBallSpeed > lMaxSpeed || pos.y < 0f ){
-                        pos = transform.position;
+                        pos = transform.position - mAdjustVector;
                     }
                 }
                 transform.position = pos + mAdjustVector;

@@ -25,8 +25,8 @@ public class RxBoarding : MonoBehaviour
 
 	public RxBoarding() : base()
 	{
-		// Runs at construction, before the Inspector values are applied, so the helper always
-		// receives the default 38 by 54.
+		// Runs at construction, before the Inspector values are applied; Start hands the applied
+		// size on.
 		mObject = new RxBoardingObject( this, mWidth, mHeight );
 	}
 
@@ -53,6 +53,8 @@ public class RxBoarding : MonoBehaviour
 
 		mRenderer.SetMesh( mMesh );
 
+		mObject.mWidth = mWidth;
+		mObject.mHeight = mHeight;
 		mObject.Start();
 	}
 

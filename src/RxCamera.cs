@@ -119,11 +119,13 @@ public class RxCamera : MonoBehaviour {
 		if(mTarget.Count <= 0){
 			return false;
 		}else{
+			int lCount = 0;
 			for(int i=0;i<mTarget.Count;i++){
 				if(mTarget[i] != null){
-					// Running mean of the target positions: targets at x = 0, 2, 4 give 0, then
-					// (0*1+2)/2 = 1, then (1*2+4)/3 = 2, so one pass yields the centroid.
-					pTarget = (pTarget * i + mTarget[i].position) / (i + 1);	
+					// Running mean of the targets that still exist: targets at x = 0, 2, 4 give 0,
+					// then (0*1+2)/2 = 1, then (1*2+4)/3 = 2, so one pass yields the centroid.
+					pTarget = (pTarget * lCount + mTarget[i].position) / (lCount + 1);	
+					lCount++;
 				}
 			}
 			return true;
@@ -546,6 +548,9 @@ public class RxCamera : MonoBehaviour {
 	public void			ToggleBirdsEyeView()
 	{
 		mIsBirdsEyeViewMode = !mIsBirdsEyeViewMode;
+		if(gameObject.activeSelf){
+			Show();
+		}
 		if(mIsBirdsEyeViewMode){
 			SetStateBirdView();
 		}else{
@@ -1068,6 +1073,7 @@ public class RxCamera : MonoBehaviour {
 			// idle.
 			switch(lStateStr){
 				case "StateView":
+				case "StateView.1":
 				case "StateBirdView":
 					return;
 			}

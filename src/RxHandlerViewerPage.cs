@@ -592,7 +592,7 @@ public class RxHandlerViewerPage : RxMenuPage
 				if(RxApplication.IsWindowsExe)
 				{
 					mButtonTable[TRxAppButton.OPTIONS_QUALITY].SetPosition(0, 1, 8 + 0 * t, -(y + 6 * t), s, s);
-					mButtonTable[TRxAppButton.OPTIONS_BACKGROUND].SetPosition(0, 1, 8 + 0 * t, -(y + 6 * t), s, s);
+					mButtonTable[TRxAppButton.OPTIONS_BACKGROUND].SetPosition(0, 1, 8 + 0 * t, -(y + 7 * t), s, s);
 				}
 				else
 				{

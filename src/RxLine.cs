@@ -164,6 +164,7 @@ public class RxLine
         else
         {
             SetPosition(a_pos);
+            m_list.Add(a_pos);
         }
         Show();
     }
@@ -193,17 +194,19 @@ public class RxLine
         else
         {
             SetPosition(a_pos);
+            m_list.Add(a_pos);
         }
         Show();
     }
 
     /// <summary>
-    /// Clear empties the history, so the two DrawToEx calls fill vertices 0 and 1, reversed to
-    /// to-then-from.
+    /// Clear empties the history and the count goes back to two, so the two DrawToEx calls fill
+    /// vertices 0 and 1, reversed to to-then-from.
     /// </summary>
     public void Draw(Vector3 a_from, Vector3 a_to, Color a_start, Color a_end)
     {
         Clear();
+        SegmentCount = LINE_SEGMENT_COUNT;
         Show();
         SetColors(a_start, a_end);
         DrawToEx(a_from);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-[RequireComponent(typeof(MeshFilter))]
 class RxLoopLijnTrailSection 
 {
     public Vector3 point;   
@@ -19,6 +18,7 @@ class RxLoopLijnTrailSection
 /// Builds a flat ribbon mesh on the ground behind one body part, chosen by BipId, while the viewer
 /// page is active.
 /// </summary>
+[RequireComponent(typeof(MeshFilter))]
 public class RxLoopLijn : MonoBehaviour
 {
     /// <summary>
@@ -79,7 +79,6 @@ public class RxLoopLijn : MonoBehaviour
             if (RxHandlerViewerPage.mThis.mManager.mActivePage != RxHandlerViewerPage.mThis)
             {
                 mSections.Clear();
-                // This path calls mMesh.Clear without a null check, unlike the branch below.
                 mMesh.Clear();
             }
             else if (RxHandlerViewerPage.mThis.mShowBipWalkLine - 1 == BipId ||

@@ -593,19 +593,21 @@ public class RxMoveHandler2 {
 		string lCwStr = RxTranslations.Get("menutxt_cw");
 		string lCcwStr = RxTranslations.Get("menutxt_ccw");
 		
-		// In the mirrored view, "$$" and "##" are swapped first, and "#" and "$" are handled after
-		// them. Doing the doubles first keeps "##" from being read as two single "#".
+		// In the mirrored view, "$$" and "##" are replaced as unmirrored and then swapped, and "#"
+		// and "$" are handled after them. Doing the doubles first keeps "##" from being read as
+		// two single "#".
 		if (RxApplication.RxCamera.mMirror) {
-			lStr = pStr.Replace("$$", lCcwStr);
-			lStr = lStr.Replace("##", lCwStr);
+			lStr = pStr.Replace("$$", lCwStr);
+			lStr = lStr.Replace("##", lCcwStr);
 			
 			lStr = lStr.Replace("#", lRightStr);
 			
 			// The cw and ccw words are swapped through the @@CW@@ and @@CCW@@ placeholders.
 			// Replacing one word directly with the other would merge both into one word. This swap
-			// also reaches any cw or ccw words that were already in the source text.
-			lStr = lStr.Replace(lCwStr, "@@CW@@");
+			// also reaches any cw or ccw words that were already in the source text. The ccw word
+			// goes first, as it may hold the cw word ("anticlockwise").
 			lStr = lStr.Replace(lCcwStr, "@@CCW@@");
+			lStr = lStr.Replace(lCwStr, "@@CW@@");
 			
 			lStr = lStr.Replace("@@CW@@", lCcwStr);
 			lStr = lStr.Replace("@@CCW@@", lCwStr);

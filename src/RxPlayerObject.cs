@@ -99,8 +99,8 @@ public class RxPlayerObject
                     lTextureOutfit = (RxAssets.ExistTexture(lOutfitStr.ToLower()) == false) ? (Resources.Load(lOutfitStr.ToLower()) as Texture2D) : RxAssets.GetTexture(lOutfitStr.ToLower());
                     if (lTextureOutfit == null)
                     {
-                        lTextureOutfit = (Resources.Load(lStr) as Texture);
-                        RxAssetManager.mThis.AddTextureToAssets(lTexture);
+                        lTextureOutfit = (Resources.Load(lOutfitStr) as Texture);
+                        RxAssetManager.mThis.AddTextureToAssets(lTextureOutfit);
                     }
 					
 					if(lTextureOutfit == null)

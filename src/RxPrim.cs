@@ -232,6 +232,8 @@ public class RxPrim : MonoBehaviour
         {
             mNormals[lIndex++] = mNor;
         }
+        // Cleared first, so triangles of an earlier, larger build never index past the new vertices.
+        mMesh.Clear();
         mMesh.vertices = mVertices;
         mMesh.uv = mUVs;
         mMesh.normals = mNormals;

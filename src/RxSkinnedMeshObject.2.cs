@@ -189,7 +189,7 @@ public class RxSkinnedMeshObject : MonoBehaviour
         // StopAll halts every other clip, so only one animation plays at a time.
         if (animation.Play(pAnimationStr, PlayMode.StopAll) == true)
         {
-            mAnimationDuration = animation.clip.length;
+            mAnimationDuration = animation[pAnimationStr].length;
             mAnimationNameStr = pAnimationStr;
             mAnimationTime = DateTime.Now;
             
@@ -352,10 +352,11 @@ public class RxSkinnedMeshObject : MonoBehaviour
     // initialize object.
     public void Start()
     {         
-        // Clearing first lets Start run again without duplicates. mRendererHash is not cleared,
-        // though, and Add throws on a name it already holds.
+        // Clearing first lets Start run again without duplicates; renderers that share a name
+        // keep one hash entry, the last one found.
         mBipList.Clear();
         mRendererList.Clear();
+        mRendererHash.Clear();
                 
         // select the shader for the platform.
         String lShaderStr = "Diffuse";
@@ -380,7 +381,7 @@ public class RxSkinnedMeshObject : MonoBehaviour
                 
                 RxSkinnedMeshRenderer lRenderer = new RxSkinnedMeshRenderer(lMeshRenderer, lShaderStr, Color.white);
 
-                mRendererHash.Add(lMeshRenderer.gameObject.name, lRenderer);
+                mRendererHash[lMeshRenderer.gameObject.name] = lRenderer;
                 
                 // assign footballer correct material
                 SetDefaultMaterials(lMeshRenderer);

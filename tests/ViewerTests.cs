@@ -122,8 +122,10 @@ public class ViewerTests
 		TestApp.Click("texture:Change_Foot");
 		Assert.True(RxApplication.RxCamera.mMirror);
 		Assert.True(TestApp.Shows("Cut the ball to the right with the inside of your foot."));
+		Assert.Equal("anticlockwise, then clockwise", RxTools.ReplaceCodecs("$$, then ##"));
 		TestApp.Click("texture:Change_Foot");
 		Assert.False(RxApplication.RxCamera.mMirror);
+		Assert.Equal("clockwise, then anticlockwise", RxTools.ReplaceCodecs("$$, then ##"));
 
 		TestApp.Click("OK");
 		RunUntil(() => Viewer.mStates.IsState("HandleResumeStepsState"));

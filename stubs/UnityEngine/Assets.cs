@@ -406,6 +406,7 @@ namespace UnityEngine
 		internal AnimationState(AnimationClip pClip) { mClip = pClip; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
+		public float length { get { return mClip.length; } }
 		public float normalizedTime
 		{
 			get { return mClip.length > 0 ? time / mClip.length : 0; }
