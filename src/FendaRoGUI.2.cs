@@ -25,6 +25,7 @@ public class FendaRoGUI
 
     //----------------------------------------------------------
     static Texture2D mBlackScreenTexture = null;
+    static Color mBlackScreenColor;
     public static void DrawScreen(Texture aScreenTexture, float pAlpha)
     {
         // GUI.color is global IMGUI state, so it is saved and restored to keep the fade alpha from
@@ -50,9 +51,11 @@ public class FendaRoGUI
             // One shared 16x16 texture, stretched over the whole screen at draw time, so it is
             // built once rather than every frame.
             mBlackScreenTexture = new Texture2D(16, 16, TextureFormat.RGB24, false);
-            // The color is baked in only when the shared texture is first created, so a later call
-            // with a different pColor still draws the first color; GUI.color below only sets the
-            // alpha.
+        }
+        // The color is baked in again only when it changes; GUI.color below only sets the alpha.
+        if (!pColor.Equals(mBlackScreenColor))
+        {
+            mBlackScreenColor = pColor;
             ClearTexture(mBlackScreenTexture, pColor);
         }
         Color prevColor = GUI.color;
@@ -231,8 +234,12 @@ public class FendaRoGUI
     {
         Color prevColor = GUI.color;
         GUI.color = new Color(0.0f, 0.0f, 0.0f, Mathf.Clamp(pAlpha, 0.0f, 1.0f));
-        // Draws nothing useful until DrawBlackScreen has created the shared texture, and it draws
-        // that texture's baked color tinted toward black.
+        // The shared texture is tinted toward black, so its baked color doesn't matter; it is
+        // created here when no DrawBlackScreen call has done so yet.
+        if (mBlackScreenTexture == null)
+        {
+            mBlackScreenTexture = new Texture2D(16, 16, TextureFormat.RGB24, false);
+        }
         GUI.DrawTexture(pRect, mBlackScreenTexture, ScaleMode.StretchToFill, false);
         GUI.color = prevColor;
     }

@@ -294,7 +294,7 @@ public class RxGUILabel : RxGUIControl
 	{ 
 		// With a given style the label takes that style's normal text colour instead of keeping
 		// mLabelColor.
-		if(pStyle != null) SetLabel(pStyle, mStyle.normal.textColor, pStr, pAnchor, pShadowFlag);
+		if(pStyle != null) SetLabel(pStyle, pStyle.normal.textColor, pStr, pAnchor, pShadowFlag);
 		else SetLabel(null, mLabelColor, pStr, pAnchor, pShadowFlag);
 	}
 

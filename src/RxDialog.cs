@@ -138,14 +138,14 @@ public class RxDialog : RxGUIControlContainer
         float lMessageBoxHeight = pHeight - 20 - 60 - 60;
         mMessageBox = new RxGUITextArea(RxMenuGUIStyle.textarea, this, RxGUIControl.TAlignment.MIDMID,
                                     0, 0, lMessageBoxWidth, lMessageBoxHeight, pMessageStr);
-        // Both buttons are anchored bottom-right at offset 0 with the same size, so they are
-        // placed on the same spot.
+        // Both buttons are anchored bottom-right with the same size; Cancel sits a button width
+        // plus 10 pixels to the left of OK.
         mOkButton = new RxGUIButton(RxMenuGUIStyle.button, this, RxGUIControl.TAlignment.BOTTOMRIGHT,
                     0, 0, 60, 20, "menu_btn1", "menu_btn1");
         mOkButton.SetLabel(Color.white, RxTranslations.Get("button_ok"));
 
         mCancelButton = new RxGUIButton(RxMenuGUIStyle.button, this, RxGUIControl.TAlignment.BOTTOMRIGHT,
-                    0, 0, 60, 20, "menu_btn1", "menu_btn1");
+                    -70, 0, 60, 20, "menu_btn1", "menu_btn1");
         mCancelButton.SetLabel(Color.white, RxTranslations.Get("rxstore_cancel"));
     }
 

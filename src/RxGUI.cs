@@ -738,10 +738,9 @@ public class RxGUICtrlTextArea : RxGUIObjectControl
             {
                 float lPrevScrollSpeed = mScrollSpeed;
 
-                // Per-frame drag delta is limited to 36% of the screen height. Note that negative
-                // deltas are clamped into 0..lMaxY and positive deltas into -lMaxY..0, which flips
-                // their sign.
-                lDelta.y = (lDelta.y<0 ? Mathf.Clamp(lDelta.y, 0, lMaxY) : Mathf.Clamp(lDelta.y, -lMaxY, 0));
+                // Per-frame drag delta is limited to 36% of the screen height: negative deltas are
+                // clamped into -lMaxY..0 and positive deltas into 0..lMaxY.
+                lDelta.y = (lDelta.y<0 ? Mathf.Clamp(lDelta.y, -lMaxY, 0) : Mathf.Clamp(lDelta.y, 0, lMaxY));
           
                 // Speed is drag size as a fraction of the screen height, capped at 0.8 and scaled
                 // by 2.2, giving at most 1.76.

@@ -25,7 +25,7 @@ public class RxGUIBanner : RxGUIControl
 	}
 	
 	public RxGUIBanner (RxGUIControl pParent, TAlignment pAlignment, float pX, float pY, float pWidth, float pHeight, string pNameStr ) 
-		: base( RxMenuGUIStyle.button, pParent, pAlignment, pX, pY, pWidth, 20 )
+		: base( RxMenuGUIStyle.button, pParent, pAlignment, pX, pY, pWidth, pHeight )
 	{
 		mTextureNameStr = pNameStr;
 		Create( pWidth, pHeight );
@@ -68,6 +68,10 @@ public class RxGUIBanner : RxGUIControl
 		if( mLabel != null )
 		{
 			mLabel.Calc( true );
+		}
+		if( mBackground != null )
+		{
+			mBackground.Calc( true );
 		}
 		if( mTitle != null )
 		{

@@ -22,6 +22,7 @@ public class RxGUIHorizontalSlider : RxGUIObjectControl {
 		if (mStyleSlider!=null && mStyleSlider.fixedHeight > 0 ) {
 			mHeight = (int)mStyleSlider.fixedHeight;
 		}
+		SetMinMax(pMinValue, pMaxValue);
 		CheckPosition();
 	}
 

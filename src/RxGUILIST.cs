@@ -104,7 +104,7 @@ public class RxGUIListBox : RxGUIControlContainer { // リスト形式のメニ�
                 mScrollPosition.y += touch.deltaPosition.y;
             }
         }
-        mScrollPosition         = GUI.BeginScrollView( mListRect, mScrollPosition, mRect, false, mScrollbarVerticalFlag );        
+        mScrollPosition         = GUI.BeginScrollView( mRect, mScrollPosition, mListRect, false, mScrollbarVerticalFlag );        
         {
             foreach( RxGUIControl   control in mControls ) {
                 if( control.Draw() == true ) {
@@ -208,9 +208,8 @@ public class RxGUIListBoxCustom : RxGUIControlContainer { // リスト形式の�
 
         }
 
-        // Integer division drops a partly filled last row, e.g. 5 items in 2 columns give height
-        // 2*h, not 3*h.
-        mListRect       = new Rect( 0, 0, mColoms * width, (index/mColoms) * height );
+        // A partly filled last row counts as a row, e.g. 5 items in 2 columns give height 3*h.
+        mListRect       = new Rect( 0, 0, mColoms * width, ((index + mColoms - 1)/mColoms) * height );
         mTouchRect      = new Rect( mRect.xMin + mStyle.padding.left, mRect.yMin + mStyle.padding.top, GetItemRecommendedWidth(), mRect.height-(mStyle.padding.top + mStyle.padding.bottom) );
         Debug.LogWarning("mListRect= "+mListRect+",mRect:"+mRect+"TouchRect "+mTouchRect);
     }
@@ -251,9 +250,10 @@ public class RxGUIListBoxCustom : RxGUIControlContainer { // リスト形式の�
     public override bool Draw() {
         GUI.Box( mRect, string.Empty, mStyle );
         Rect    baseRect            = new Rect( mRect.xMin + mStyle.padding.left, mRect.yMin + mStyle.padding.top, mRect.width - (mStyle.padding.left + mStyle.padding.right), mRect.height - (mStyle.padding.top + mStyle.padding.bottom) );
-        // The content rect is capped to the padded area minus the scrollbar width.
+        // The content width is capped to the padded area minus the scrollbar width; its height is
+        // at least that, so a taller list turns the vertical scrollbar on.
         mListRect.width             = mListRect.width < baseRect.width - mScorllBarWidth ? mListRect.width : baseRect.width - mScorllBarWidth;
-        mListRect.height            = mListRect.height < baseRect.height - mScorllBarWidth ? mListRect.height : baseRect.height - mScorllBarWidth;
+        mListRect.height            = mListRect.height > baseRect.height - mScorllBarWidth ? mListRect.height : baseRect.height - mScorllBarWidth;
         
         mScrollbarVerticalFlag      = baseRect.height < mListRect.height;
 

@@ -49,7 +49,9 @@ public class RxGUIObjectControl {
 	}
 
 	public virtual void Show() { 
-		if (!mVisible) { EnableMaskRect(); }
+		// A new control starts visible, so the mask is enabled whatever the flag; EnableMaskRect
+		// adds it only once.
+		EnableMaskRect();
 		mVisible=true; 
 	}
 	public virtual void Hide() { 

@@ -41,8 +41,8 @@ public class RxGUIRadioButton : RxGUIObjectControl{
 	}
 
 	/// <summary>
-	/// pSelectedItem is the caller's value. The return is mSelectedItem, which changes only when a
-	/// different toggle is clicked, so the caller must store it and pass it back.
+	/// pSelectedItem is the caller's value. The return is that value, or the toggle clicked in its
+	/// place, so the caller must store it and pass it back.
 	/// </summary>
 	public int Draw(int pSelectedItem) {
 		// When hidden or overridden, the caller's value is returned unchanged and nothing is
@@ -51,6 +51,7 @@ public class RxGUIRadioButton : RxGUIObjectControl{
 			return pSelectedItem;
 		}
 
+		mSelectedItem = pSelectedItem;
 		CheckPosition();
 		if (Format==TDrawFormat.RXOLD) {
 			int lItemNumber=0;

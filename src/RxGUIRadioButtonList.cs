@@ -156,9 +156,9 @@ public class RxGUIRadioButtonList : RxGUIControlContainer
 	{
 		base.Clear();
 		// The button list is cleared as well, so that Draw no longer goes through toggles the base
-		// container has dropped. The running offset is kept, so toggles added later continue after
-		// the old ones.
+		// container has dropped, and toggles added later start again at the first place.
 		mButtonList.Clear();
+		mOrientationX = mOrientationY = 0;
 	}
 	
 	public override void Calc( bool pFlag)

@@ -201,6 +201,10 @@ public class RxGUIText : MonoBehaviour
 			mGUIText = Add();
 		}
 		mGUIText.text = mTextStr;
+		if (mMaxWidth > 0)
+		{
+			FormatGuiTextArea(mMaxWidth, mTextStr);
+		}
 		// Fixed 4-pixel vertical offset applied to every label.
 		Vector2 inset = new Vector2(0,4);
 		mGUIText.pixelOffset = inset;

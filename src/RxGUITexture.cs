@@ -27,7 +27,8 @@ public class RxGUITexture : MonoBehaviour
 	public bool mAutoResize = true;
 	private GUITexture mGUITexture = null;
 	private Rect mBorder;
-	private Color mColor;
+	// White, stored at half value as AdjustColor does.
+	private Color mColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 	private Texture mTexture;
 	private HandleClickCallback mHCCB;
 	private object mUserData;
@@ -349,11 +350,11 @@ public class RxGUITexture : MonoBehaviour
 		GameObject gb;
 		if (pBorderFlag)
 		{
-			gb = (GameObject)Object.Instantiate(RxAssetManager.mThis.PrefabGUITextureNoBorder);
+			gb = (GameObject)Object.Instantiate(RxAssetManager.mThis.PrefabGUITexture);
 		}
 		else
 		{
-			gb = (GameObject)Object.Instantiate(RxAssetManager.mThis.PrefabGUITexture);
+			gb = (GameObject)Object.Instantiate(RxAssetManager.mThis.PrefabGUITextureNoBorder);
 		}
 		RxGUITexture et = gb.GetComponentInChildren<RxGUITexture>();
 		if (et == null)
@@ -496,5 +497,8 @@ public class RxGUITexture : MonoBehaviour
 	public void SetRect(Rect aRect)
 	{
 		X = mX = aRect.xMin;
+		Y = mY = aRect.yMin;
+		Width = aRect.width;
+		Height = aRect.height;
 	}
 }

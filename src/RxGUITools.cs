@@ -327,7 +327,6 @@ public class RxGUITools
     Rect aNewInnerRect = new Rect(-pTexturePortion.x * aWidthRatio, -pTexturePortion.y * aHeightRatio, pTexture.width * aWidthRatio, pTexture.height * aHeightRatio);
     // Draw resized mInnerRect on top of original size mClipArea, positioned at top left
     GUI.DrawTexture(aNewInnerRect, pTexture, ScaleMode.StretchToFill, true, 0);
-    GUI.Label(new Rect(0, 0, pDestination.width, pDestination.height), "(" + pDestination.width + "," + aWidthRatio + "," + aHeightRatio);
     GUI.EndGroup();
   }
 

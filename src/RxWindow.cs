@@ -290,7 +290,7 @@ public class RxWindow
 
         Color lTmpColor = GUI.color;
 
-        float lTextAreaHeight = pTextStyle.CalcHeight(new GUIContent(pTextStr + "\n"), pRect.width);
+        float lTextAreaHeight = (pTextStyle != null ? pTextStyle : GUI.skin.GetStyle("label")).CalcHeight(new GUIContent(pTextStr + "\n"), pRect.width);
         if (lTextAreaHeight <= pRect.height)
         {
             lTextAreaHeight = pRect.height;
@@ -299,7 +299,7 @@ public class RxWindow
         else
         {
             lTextAreaHeight =
-                pTextStyle.CalcHeight(new GUIContent(pTextStr + "\n"), pRect.width - (lVScrollStyle == null ? lScrollBarWidth : lVScrollStyle.fixedWidth));
+                (pTextStyle != null ? pTextStyle : GUI.skin.GetStyle("label")).CalcHeight(new GUIContent(pTextStr + "\n"), pRect.width - (lVScrollStyle == null ? lScrollBarWidth : lVScrollStyle.fixedWidth));
         }
 
         Rect lTextAreaRect = new Rect(0, 0, pRect.width - (lVScrollStyle == null ? lScrollBarWidth : lVScrollStyle.fixedWidth), lTextAreaHeight);
@@ -502,7 +502,7 @@ public class RxWindow
         GUIStyle lStyle = new GUIStyle(aStyle);
 
         GUILayout.BeginArea(aRect);
-        GUILayout.BeginVertical(GUILayout.ExpandHeight(true), GUILayout.Width(aRect.height), GUILayout.MinWidth(aRect.height));
+        GUILayout.BeginVertical(GUILayout.ExpandHeight(true), GUILayout.Width(aRect.width), GUILayout.MinWidth(aRect.width));
         // horizontal
 
         GUILayout.BeginHorizontal(GUILayout.ExpandWidth(true), GUILayout.Width(aRect.width), GUILayout.MinWidth(aRect.width));

@@ -143,8 +143,8 @@ public class MenuTests
 		Player.Run(0.2f);
 		Assert.False(RxHandlerMenuPage.mShowInternetError);
 		Assert.True(TestApp.Shows("No internet connection"));
-		Menu.CloseMessage();
-		Player.Run(0.2f);
+		Assert.True(TestApp.Find("Cancel").Rect.xMax <= TestApp.Find("OK").Rect.x);
+		TestApp.Click("Cancel");
 		Assert.False(TestApp.Shows("No internet connection"));
 	}
 }
