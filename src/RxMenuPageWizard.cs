@@ -178,9 +178,8 @@ public class RxMenuPageWizard : RxGUIControl
                     mCurrentPage = (int) (scrollPosition.x/mRect.width);
                 }
                 scrollPosition.x = Mathf.Lerp(scrollPosition.x, (float) (mCurrentPage*mRect.width), 6f*Time.deltaTime);
-                // Exact equality to 2 px is required, so the final snap to the page start may not
-                // fire and the Lerp keeps approaching instead.
-                if ( Mathf.Approximately(Mathf.Abs(scrollPosition.x - (float) (mCurrentPage*mRect.width)), 2f) )
+                // Within 2 px the scroll snaps to the page start and the drag direction is reset.
+                if ( Mathf.Abs(scrollPosition.x - (float) (mCurrentPage*mRect.width)) < 2f )
                 {
                     mLastDelta = 0;
                     scrollPosition.x = (float) (mCurrentPage*mRect.width);

@@ -67,8 +67,8 @@ public class RxMenuPageWizardLevelButton : RxMenuPageWizardButton
         y = pRect.yMin + 182.0f * mMobileRatio;
 
         lLabelRect = new Rect(x, y, w, h);
-        // Second star texture only when the star count equals the move count exactly.
-        int lNdx = (mCategory.starCount == mCategory.Count) ? 1 : 0;
+        // Second star texture only when every move has all three stars.
+        int lNdx = (mCategory.starCount == mCategory.Count*3) ? 1 : 0;
 
         GUI.DrawTexture(lLabelRect, mStarTexture[lNdx]);
 

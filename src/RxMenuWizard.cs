@@ -22,10 +22,10 @@ public class RxMenuWizard
     }
 
     /// <summary>
-    /// Never assigned here, so it stays 0 and a TRANSITION state ends on the first Update after the
-    /// clock advances.
+    /// A TRANSITION state ends on the first Update after this many seconds, the items' own
+    /// transition time.
     /// </summary>
-    private float MAX_TRANSITION_DURATION;
+    private float MAX_TRANSITION_DURATION = 0.3f;
     protected TState mState;
     protected float mStateStartTime;
     protected Rect mSize, mItemSize, mRect;

@@ -243,9 +243,9 @@ public class RxStateList {
 	}
 
 	/// <summary>
-	/// With history inserted at the front, Count-1 is the oldest entry, not the latest.
+	/// With history inserted at the front, index 0 is the latest entry.
 	/// </summary>
-	public string GetLastState() { return GetLastState(mStateHistory.Count-1);}
+	public string GetLastState() { return GetLastState(0);}
 
 	public string GetLastState(int pIndex) {
 		if (pIndex>=0 && pIndex<mStateHistory.Count && mStateHistory[pIndex]!=null) {
@@ -364,7 +364,7 @@ public class RxStateList {
 		if (mStack.Count>0) {
 			RxState lState = mStack[mStack.Count-1];
 			if (lState != null) {
-				mStack.Remove(lState);
+				mStack.RemoveAt(mStack.Count-1);
 				Set(lState);
 				return true;
 			}

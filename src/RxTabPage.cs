@@ -307,9 +307,7 @@ public class RxTabPage
         }
         catch (System.Exception e)
         {
-            // Building the message reads the active page's name, so with no active page it throws
-            // again inside the catch.
-            RxApplication.FatalException("RxTabPage : exception in Update state:(" + mManager.mActivePage.mNameStr + ")", e.ToString());
+            RxApplication.FatalException("RxTabPage : exception in Update state:(" + (mManager.mActivePage == null ? null : mManager.mActivePage.mNameStr) + ")", e.ToString());
         }
         return breturn;
     }
@@ -332,7 +330,7 @@ public class RxTabPage
         }
         catch (System.Exception e)
         {
-            RxApplication.FatalException("exception in OnGUI state:" + mManager.mActivePage.mNameStr, e.ToString());
+            RxApplication.FatalException("exception in OnGUI state:" + (mManager.mActivePage == null ? null : mManager.mActivePage.mNameStr), e.ToString());
         }
         return breturn;
     }

@@ -15,6 +15,9 @@ public class MenuTests
 		TestApp.Click("Basic moves (cut)", "RxCategoryLabel");
 		Assert.True(TestApp.Shows("Training level 1"));
 		Assert.False(TestApp.Shows("Training level 3"));
+		// Every move has its three stars, so each level tile shows the earned star.
+		Assert.True(TestApp.Shows("texture:star2"));
+		Assert.False(TestApp.Shows("texture:star1"));
 		TestApp.Click("1", "RxCategoryLabel");
 		Assert.True(TestApp.Shows("Cutback 1"));
 		Assert.False(TestApp.Shows("Turn away 2"));
