@@ -290,7 +290,9 @@ public class RxWindow
 
         Color lTmpColor = GUI.color;
 
-        float lTextAreaHeight = (pTextStyle != null ? pTextStyle : GUI.skin.GetStyle("label")).CalcHeight(new GUIContent(pTextStr + "\n"), pRect.width);
+        // Without a text style the text is measured as the unstyled label below draws it.
+        GUIStyle lMeasureStyle = (pTextStyle == null) ? GUI.skin.GetStyle("label") : pTextStyle;
+        float lTextAreaHeight = lMeasureStyle.CalcHeight(new GUIContent(pTextStr + "\n"), pRect.width);
         if (lTextAreaHeight <= pRect.height)
         {
             lTextAreaHeight = pRect.height;
@@ -299,7 +301,7 @@ public class RxWindow
         else
         {
             lTextAreaHeight =
-                (pTextStyle != null ? pTextStyle : GUI.skin.GetStyle("label")).CalcHeight(new GUIContent(pTextStr + "\n"), pRect.width - (lVScrollStyle == null ? lScrollBarWidth : lVScrollStyle.fixedWidth));
+                lMeasureStyle.CalcHeight(new GUIContent(pTextStr + "\n"), pRect.width - (lVScrollStyle == null ? lScrollBarWidth : lVScrollStyle.fixedWidth));
         }
 
         Rect lTextAreaRect = new Rect(0, 0, pRect.width - (lVScrollStyle == null ? lScrollBarWidth : lVScrollStyle.fixedWidth), lTextAreaHeight);
