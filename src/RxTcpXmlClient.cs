@@ -167,9 +167,6 @@ public class RxTcpXmlClient
         mReceiveDone.Reset();
         try
         {
-            WaitHandle[] events = new WaitHandle[1];
-            events[0] = mStopListenEvent;
-
             mReceiving = false;
             // Polls once per millisecond. The loop ends when mConnected is cleared, the stop event
             // is set, a receive reports failure or the peer closes the connection. mReceiveDone is
@@ -309,7 +306,7 @@ public class RxTcpXmlClient
             mOnConnect(this, aSuccess);
         }
         catch (Exception ex)  {
-            Debug.Log("RxTcpDataClient.NotifyConnect: Error in user callback." + ex);
+            Debug.Log("RxTcpXmlClient.NotifyConnect: Error in user callback." + ex);
         }
     }
 
@@ -324,7 +321,7 @@ public class RxTcpXmlClient
             mOnDisconnect(this);
         }
         catch (Exception ex) {
-            Debug.Log("RxTcpDataClient.NotifyDisconnect: Error in user callback." + ex);
+            Debug.Log("RxTcpXmlClient.NotifyDisconnect: Error in user callback." + ex);
         }
     }
 
@@ -349,7 +346,7 @@ public class RxTcpXmlClient
             }
         }
         catch (Exception ex) {
-            Debug.Log("RxTcpDataClient.MessageReceivedCallback: Error in user callback." + ex);
+            Debug.Log("RxTcpXmlClient.MessageReceivedCallback: Error in user callback." + ex);
         }
 
     }//MessageReceivedCallback
@@ -358,7 +355,7 @@ public class RxTcpXmlClient
     /// <summary>
     /// Shared across all instances and incremented from listener threads without synchronization.
     /// </summary>
-    static int lMsgCount;
+    static int mMsgCount;
 
     /// <summary>
     /// The bytes read and not yet delivered: the start of a message whose zero has not come yet,
@@ -425,7 +422,7 @@ public class RxTcpXmlClient
                 // the buffer's start.
                 if ((lCountRead >= 0) && (lZeroStringIndex >= 0))
                 { 
-                    lMsgCount++;
+                    mMsgCount++;
                     MessageReceivedCallback(mBuffer, 0, lZeroStringIndex);
                     mTotalCountRead = mTotalCountRead - lZeroStringIndex - 1;
                     Array.Copy(mBuffer, lZeroStringIndex + 1, mBuffer, 0, mTotalCountRead);
@@ -505,12 +502,12 @@ public class RxTcpXmlClient
             }
             else
             {
-                Debug.LogError("RxTCPData ERROR, mStream.CanWrite =is false");
+                Debug.LogError("RxTcpXmlClient ERROR, mStream.CanWrite =is false");
             }
 
         }
     }//Send
-}//RxTcpDataClient
+}//RxTcpXmlClient
 
 public class RxConvert
 {
