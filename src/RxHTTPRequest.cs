@@ -33,7 +33,7 @@ public partial class RxTextureRequest
 {
     //Subscriber will be notified on acquired
     public delegate void HandleTextureCallBack(bool pOk, string pNameStr, object pUserData, Texture2D pTexture);
-    public bool mInProgess = false; //On the way
+    public bool mInProgress = false; //On the way
     public string mNameStr = string.Empty; // Slot's name
     public string mUrlStr = string.Empty;
     public List<RxTextureCBItem> mSubscriptionList = new List<RxTextureCBItem>();
@@ -102,7 +102,7 @@ public class RxHTTPTextureManager
     List<RxTextureRequest> mStack = new List<RxTextureRequest>(); //Task stack
 
     System.DateTime mUpdateTimeStamp = System.DateTime.Now;
-    int lTimeOutMilliSecs = 10;
+    int mTimeOutMilliSecs = 10;
 
     public RxHTTPTextureManager()
     {
@@ -113,9 +113,9 @@ public class RxHTTPTextureManager
     public void Update(System.DateTime pTimeStamp)
     {
         // Runs at most one queue step every 10 milliseconds, however often OnGUI calls it.
-        if (RxClock.GetElapsedTimeSpan(mUpdateTimeStamp).TotalMilliseconds > lTimeOutMilliSecs)
+        if (RxClock.GetElapsedTimeSpan(mUpdateTimeStamp).TotalMilliseconds > mTimeOutMilliSecs)
         {
-            lTimeOutMilliSecs = 10;
+            mTimeOutMilliSecs = 10;
             mUpdateTimeStamp = System.DateTime.Now;
 
             PopStack();
@@ -134,12 +134,12 @@ public class RxHTTPTextureManager
 
         if (pUserData != null)
         {
-            RxTextureRequest pRow = (RxTextureRequest)pUserData;
+            RxTextureRequest lRequest = (RxTextureRequest)pUserData;
             //remove the task from the stack.
-            mStack.Remove(pRow);
+            mStack.Remove(lRequest);
 
             //draw texture now.
-            pRow.Broadcast(pIsOk, pTexture);
+            lRequest.Broadcast(pIsOk, pTexture);
         }
     }
 
@@ -186,7 +186,7 @@ public class RxHTTPTextureManager
     {
         foreach (RxTextureRequest r in mStack)
         {
-            if (r.mInProgess == false)
+            if (r.mInProgress == false)
                 return r;
         }
         return null;
@@ -202,26 +202,26 @@ public class RxHTTPTextureManager
     public void PushStack(MonoBehaviour pCaller, string pNameStr, string pURLStr, object pUserData, RxTextureRequest.HandleTextureCallBack pHTCB)
     {
         // A cache hit calls back at once and queues nothing.
-        Texture2D lt = (Texture2D)GetTexture(pNameStr);
+        Texture2D lTexture = (Texture2D)GetTexture(pNameStr);
 
-        if (lt != null)
+        if (lTexture != null)
         {
             if (pHTCB != null)
             {
-                pHTCB(true, pNameStr, pUserData, lt);
+                pHTCB(true, pNameStr, pUserData, lTexture);
             }
             return;
         }
 
         // Requests for a name already queued join that entry, so each name is fetched only once.
-        RxTextureRequest pRow = FindOnStack(pNameStr);
-        if (pRow == null)
+        RxTextureRequest lRequest = FindOnStack(pNameStr);
+        if (lRequest == null)
         {
-            pRow = new RxTextureRequest(pCaller, pNameStr, pURLStr, pUserData, pHTCB);
-            mStack.Add(pRow);
+            lRequest = new RxTextureRequest(pCaller, pNameStr, pURLStr, pUserData, pHTCB);
+            mStack.Add(lRequest);
         }
         // A subscriber with the same user data and callback is not added twice.
-        pRow.Add(pUserData, pHTCB);
+        lRequest.Add(pUserData, pHTCB);
     }
 
     //Start the first pending request
@@ -235,11 +235,11 @@ public class RxHTTPTextureManager
             {
                 // Marked as started before loading, so the next step picks the next pending
                 // request.
-                lReq.mInProgess = true;
+                lReq.mInProgress = true;
 
-                Texture2D lt = (Texture2D)GetTexture(lReq.mNameStr);
+                Texture2D lTexture = (Texture2D)GetTexture(lReq.mNameStr);
 
-                if (lt == null)
+                if (lTexture == null)
                 {
                     RxHTTPRequester.LoadTexture(lReq.mCaller, lReq.mNameStr, lReq.mUrlStr, lReq, AddTexture);
                 }
@@ -247,7 +247,7 @@ public class RxHTTPTextureManager
                 {
                     // With a cached texture the request is broadcast but stays on the queue; only
                     // AddTexture removes entries.
-                    lReq.Broadcast(true, lt);
+                    lReq.Broadcast(true, lTexture);
                 }
             }
         }
@@ -260,7 +260,7 @@ public class RxXmlRequestManager
     List<RxXMLRequest> mStack = new List<RxXMLRequest>(); //Task stack
 
     System.DateTime mUpdateTimeStamp = System.DateTime.Now;
-    int lTimeOutMilliSecs = 50;
+    int mTimeOutMilliSecs = 50;
 
     public RxXmlRequestManager()
     {
@@ -271,9 +271,9 @@ public class RxXmlRequestManager
     public void Update(System.DateTime pTimeStamp)
     {
         // Runs at most one XML request every 50 milliseconds.
-        if (RxClock.GetElapsedTimeSpan(mUpdateTimeStamp).TotalMilliseconds > lTimeOutMilliSecs)
+        if (RxClock.GetElapsedTimeSpan(mUpdateTimeStamp).TotalMilliseconds > mTimeOutMilliSecs)
         {
-            lTimeOutMilliSecs = 50;
+            mTimeOutMilliSecs = 50;
             mUpdateTimeStamp = System.DateTime.Now;
 
             PopStack();
@@ -296,7 +296,7 @@ public class RxXmlRequestManager
             RxXMLRequest lReq = mStack[0];
             // Requests run oldest first. The head is removed right after sending, without waiting
             // for a reply, and the timeout is not passed on.
-            RxHTTPRequester.HandleXmlRequest(lReq.mCaller, lReq.mUserDataStr, lReq.mUrlStr, lReq.mHMCB.Invoke);
+            RxHTTPRequester.HandleXmlRequest(lReq.mCaller, lReq.mUserDataStr, lReq.mUrlStr, lReq.mHMCB);
 
             mStack.RemoveAt(0);
         }
@@ -344,7 +344,7 @@ public class RxHTTPRequest : MonoBehaviour
         mXmlRequestManager.Update(System.DateTime.Now);
     }
 
-    public Texture GetTexure(string pNameStr)
+    public Texture GetTexture(string pNameStr)
     {
         if (mTextureManager == null)
             return null;
@@ -356,13 +356,13 @@ public class RxHTTPRequest : MonoBehaviour
     //pASSET://rxM_g_btn_create
     //pRESOURCE://rxM_g_btn_create
     //pASSFILE://rxM_g_btn_create
-    public void SetTexure(string pNameStr, string pUrlStr, object pUserData, RxTextureRequest.HandleTextureCallBack pHTCB)
+    public void SetTexture(string pNameStr, string pUrlStr, object pUserData, RxTextureRequest.HandleTextureCallBack pHTCB)
     {
-        Texture2D lt = (Texture2D)GetTexure(pNameStr);
+        Texture2D lTexture = (Texture2D)GetTexture(pNameStr);
         // With no callback, a cache hit still goes to PushStack, which returns straight away.
-        if (lt != null && pHTCB != null)
+        if (lTexture != null && pHTCB != null)
         {
-            pHTCB(true, pNameStr, pUserData, lt);
+            pHTCB(true, pNameStr, pUserData, lTexture);
         }
         else
         {
