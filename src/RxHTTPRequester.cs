@@ -78,11 +78,11 @@ public class RxHTTPRequester
 	/// <summary>
 	/// With a null thread no request starts and the previously stored request is returned.
 	/// </summary>
-	static public WWW LoadTexture( MonoBehaviour thread, string  pNameStr, string  pURLStr, object pUserData, HandleTextureCallBack pHMCB)
+	static public WWW LoadTexture( MonoBehaviour thread, string  pNameStr, string  pURLStr, object pUserData, HandleTextureCallBack pHTCB)
 	{
 		if( thread != null)
 		{
-		    thread.StartCoroutine( _LoadTexture( pNameStr, pURLStr, pUserData, pHMCB));
+		    thread.StartCoroutine( _LoadTexture( pNameStr, pURLStr, pUserData, pHTCB));
 		}
 		
 		// StartCoroutine runs the coroutine up to its first yield before returning, so this is the
@@ -371,9 +371,9 @@ public class RxHTTPRequester
 		                                            string        pURLStr,
 					                                Hashtable     pHeaders,
 		                                            byte[]        pData,
-		                                            HandleAssetBundleCallBack pHMCB)
+		                                            HandleAssetBundleCallBack pHABCB)
 	{
-	    thread.StartCoroutine( _HandleAssetBundleRequestSecured( pUserDataStr, pURLStr, pHeaders, pData, pHMCB));
+	    thread.StartCoroutine( _HandleAssetBundleRequestSecured( pUserDataStr, pURLStr, pHeaders, pData, pHABCB));
 		return mAssetBundleRequest;
 	}
 	
@@ -430,27 +430,27 @@ public class RxHTTPRequester
 		thread.StartCoroutine( _HandleBinaryRequest( request, pUserDataStr, pHBCB));
 	}
 		
-    public static void HandleBinaryRequest( MonoBehaviour thread, string pUserDataStr, string  pURLStr, WWWForm pPost, HandleBinaryCallBack pHMCB)
+    public static void HandleBinaryRequest( MonoBehaviour thread, string pUserDataStr, string  pURLStr, WWWForm pPost, HandleBinaryCallBack pHBCB)
 	{
 		WWW request = new WWW( pURLStr, pPost);
-		thread.StartCoroutine( _HandleBinaryRequest( request, pUserDataStr, pHMCB));
+		thread.StartCoroutine( _HandleBinaryRequest( request, pUserDataStr, pHBCB));
 	}
 	
-    public static void HandleBinaryRequest( MonoBehaviour thread, string pUserDataStr, string pURLStr, Hashtable pHeaders, HandleBinaryCallBack pHMCB)
+    public static void HandleBinaryRequest( MonoBehaviour thread, string pUserDataStr, string pURLStr, Hashtable pHeaders, HandleBinaryCallBack pHBCB)
 	{	
 		Debug.Log("HandleBinaryRequest.headers");
 		// A null body with headers makes this a GET carrying custom headers.
 		WWW request = new WWW(pURLStr, null, pHeaders);
-		thread.StartCoroutine( _HandleBinaryRequest( request, pUserDataStr, pHMCB));
+		thread.StartCoroutine( _HandleBinaryRequest( request, pUserDataStr, pHBCB));
 	}
 	
 	/// <summary>
 	/// Same as the WWWForm overload of HandleBinaryRequest.
 	/// </summary>
-	public static void HandleBinaryRequestForm( MonoBehaviour thread, string pUserDataStr, string pURLStr, WWWForm pForm, HandleBinaryCallBack pHMCB)
+	public static void HandleBinaryRequestForm( MonoBehaviour thread, string pUserDataStr, string pURLStr, WWWForm pForm, HandleBinaryCallBack pHBCB)
 	{
 		WWW request = new WWW(pURLStr, pForm);
-		thread.StartCoroutine( _HandleBinaryRequest( request, pUserDataStr, pHMCB));
+		thread.StartCoroutine( _HandleBinaryRequest( request, pUserDataStr, pHBCB));
 	}
 	
 	public delegate void HandleBinaryCallBack( bool pOk, string pUserDataStr, byte[] pData, int pSize);
