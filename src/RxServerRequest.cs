@@ -407,7 +407,7 @@ RxDebug.Log("Unload:"+mNameStr+":"+lValue);
 	{
 		if (pList==null)
 		{
-	RxDebug.Log("RxResourceHandler:RemoveFromAssets("+mNameStr+"): list is null");
+	RxDebug.Log("RxResourceHandler:AddToAssets("+mNameStr+"): list is null");
 			return false;
 		}
 RxDebug.Log("RxResourceHandler:AddToAssets("+mNameStr+"):"+pList.Count+" elements");
@@ -438,7 +438,7 @@ RxDebug.Log("Unload:"+mNameStr+":"+mInstantiatedAssetList.Count+" elements left"
 		}
 		return lList;
 	}
-	public static RxResourceHandler GetResoureHandlerContaining(List<RxResourceHandler> pList, string pAssetStr)
+	public static RxResourceHandler GetResourceHandlerContaining(List<RxResourceHandler> pList, string pAssetStr)
 	{
 		if (pList==null) return null;
 		foreach(var lInfo in pList)
@@ -447,16 +447,16 @@ RxDebug.Log("Unload:"+mNameStr+":"+mInstantiatedAssetList.Count+" elements left"
 		}
 		return null;
 	}
-	public static RxResourceHandler GetResoureHandlerContaining(string pAssetStr)
+	public static RxResourceHandler GetResourceHandlerContaining(string pAssetStr)
 	{
-		return GetResoureHandlerContaining(mInfoList,pAssetStr);
+		return GetResourceHandlerContaining(mInfoList,pAssetStr);
 	}
 	public static UnityEngine.Texture GetOrAddTexture(string pAssetStr)
 	{
 		if (pAssetStr==string.Empty) return null;
 		// The first handler in mInfoList whose declared list has the name wins, so with duplicate
 		// names across sets the earlier set owns the texture.
-		var lHandler = GetResoureHandlerContaining(pAssetStr);
+		var lHandler = GetResourceHandlerContaining(pAssetStr);
 		if (lHandler == null)
 		{
 			RxDebug.Log("RxResourceHandler.GetOrAddTexture: not found:"+pAssetStr);
