@@ -231,7 +231,6 @@ public class RxMoveDownloadMgr : MonoBehaviour {
 			string[] splitInfo=pUserDataStr.Split(';');
 			if (splitInfo.Length>=2)
 			{
-				string	file_name=splitInfo[0];
 				int		id=RxConversion.ExtractIntParam(splitInfo[1],0);
 				RxMoveInfo	info=RxMoveDatabase.mThis.GetMove(id);
 				if (info!=null)
