@@ -33,11 +33,8 @@ public class RxObjectCallback
 public class RxObjectCallbackComparer : IComparer<RxObjectCallback> {
 	int IComparer<RxObjectCallback>.Compare(RxObjectCallback pObject1, RxObjectCallback pObject2) 
 	{		
-		RxObjectCallback a = (RxObjectCallback)pObject1;
-		RxObjectCallback b = (RxObjectCallback)pObject2;
-		
 	    // Order is ascending, so a lower mPriority runs first.
-	    return( a.mPriority - b.mPriority );
+	    return( pObject1.mPriority - pObject2.mPriority );
 	}
 }
 
