@@ -59,7 +59,7 @@ public class RxVideoDlg : RxDialog
 		Calc(true);
 		
 		GUIStyle menuPanelIS = RxGUITools.GetStyle(RxMenuGUIStyle.RxMenuPanel);	
-		Rect bgRect	= new Rect(	(float)menuPanelIS.padding.left, 0, 
+		Rect bgRect	= new Rect(	menuPanelIS.padding.left, 0, 
 								mRect.width - (menuPanelIS.padding.left + menuPanelIS.padding.right), 
 								mRect.height - (menuPanelIS.padding.top + menuPanelIS.padding.bottom));	
 
@@ -227,7 +227,7 @@ public class RxUrlDlg : RxDialog
 		Calc(true);
 		
 		GUIStyle menuPanelIS = RxGUITools.GetStyle(RxMenuGUIStyle.RxMenuPanel);	
-		Rect bgRect	= new Rect(	(float)menuPanelIS.padding.left, 0, 
+		Rect bgRect	= new Rect(	menuPanelIS.padding.left, 0, 
 								mRect.width - (menuPanelIS.padding.left + menuPanelIS.padding.right), 
 								mRect.height - (menuPanelIS.padding.top + menuPanelIS.padding.bottom));	
 
