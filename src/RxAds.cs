@@ -14,9 +14,9 @@ public class RxAds : MonoBehaviour
 		// mAdsLoaded and mScreenLoaded.
 		if(RxApplication.InitOk())
 		{
-			GameObject pGO1 = GameObject.Find( gameObject.name + "/ads");
-			GameObject pGO2 = GameObject.Find( gameObject.name + "/jtronscn");
-			if(pGO1 != null)
+			GameObject lAdsObject = GameObject.Find( gameObject.name + "/ads");
+			GameObject lScreenObject = GameObject.Find( gameObject.name + "/jtronscn");
+			if(lAdsObject != null)
 			{
 				if(!mAdsLoaded)
 				{
@@ -28,13 +28,13 @@ public class RxAds : MonoBehaviour
 					default:		localeStr = string.Empty; break;
 					}
 					
-					mRenderer = pGO1.renderer;
-					// pGO1 is reused for the child lookup, after mRenderer has taken the parent's
-					// renderer.
-					pGO1 = GameObject.Find( gameObject.name + "/ads/ads2");
-					if(pGO1!=null)
+					mRenderer = lAdsObject.renderer;
+					// lAdsObject is reused for the child lookup, after mRenderer has taken the
+					// parent's renderer.
+					lAdsObject = GameObject.Find( gameObject.name + "/ads/ads2");
+					if(lAdsObject!=null)
 					{
-						mRenderer2 = pGO1.renderer; 
+						mRenderer2 = lAdsObject.renderer; 
 					}else{
 						Debug.LogError("Ads2 object not found"); 
 					}
@@ -46,7 +46,7 @@ public class RxAds : MonoBehaviour
 					mAdsLoaded = true;
 				}
 			}
-			if(pGO2 != null)
+			if(lScreenObject != null)
 			{
 				if(!mScreenLoaded)
 				{
@@ -56,7 +56,7 @@ public class RxAds : MonoBehaviour
 					default:		localeStr = string.Empty; break;
 					}
 					
-					mScreenRenderer = pGO2.renderer;
+					mScreenRenderer = lScreenObject.renderer;
 					mScreenTexture = Resources.Load("jtronscn" + localeStr) as Texture2D;
 					mScreenTextureMirror = Resources.Load("jtronscn2" + localeStr) as Texture2D;
 					UpdateAd();
