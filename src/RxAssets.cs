@@ -80,7 +80,7 @@ public class RxAssets
             Debug.Log("Try to add duplicate texture " + pTexture.name);
             return false;
         }
-        mTextureAssets[pTagStr.ToLower()] = (Texture)pTexture;
+        mTextureAssets[pTagStr.ToLower()] = pTexture;
         return true;
     }
 	/// <summary>
@@ -90,8 +90,7 @@ public class RxAssets
 	public static bool AddDebug(string pTagStr, Texture pTexture)
 	{
 		Debug.Log("Adding :" + pTagStr + "," + pTexture.width + "x" + pTexture.height);
-		Texture lTexture = (Texture)pTexture;
-		mTextureAssets[pTagStr.ToLower()] = (Texture)lTexture;
+		mTextureAssets[pTagStr.ToLower()] = pTexture;
 		return true;
 	}
 
@@ -224,7 +223,7 @@ public class RxAssets
 
     public static bool Add(string pTagStr, Mesh pMesh)
     {
-		mMeshAssets[pTagStr.ToLower()] = (Mesh)pMesh;
+		mMeshAssets[pTagStr.ToLower()] = pMesh;
         return true;
     }
 
