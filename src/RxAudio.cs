@@ -159,7 +159,7 @@ public class RxHttpAudio
 
     public override string ToString()
     {
-        return mURLStr + ";" + (!IsLoaded() ? "not loaded".ToString() : "Loaded");
+        return mURLStr + ";" + (!IsLoaded() ? "not loaded" : "Loaded");
     }
 
 }
