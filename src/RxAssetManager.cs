@@ -675,14 +675,13 @@ public class RxAssetManager : MonoBehaviour
 
     static public Texture GetTexture(string pTextureNameStr, string pExtensionStr)
     {
-        string aTextureNameStr = pTextureNameStr;
-        Texture aTexture = RxAssets.GetTexture(aTextureNameStr.ToLower());
+        Texture aTexture = RxAssets.GetTexture(pTextureNameStr.ToLower());
         if (aTexture == null)
         {
             // This overload builds the URL from the original casing, while the three-argument
             // overload lowercases the name first.
-            string aRequestName = mURLBaseStr + aTextureNameStr + pExtensionStr;
-            RxAssetManager.LoadTexture(aRequestName, aTextureNameStr, null, null);
+            string aRequestName = mURLBaseStr + pTextureNameStr + pExtensionStr;
+            RxAssetManager.LoadTexture(aRequestName, pTextureNameStr, null, null);
             return null;
         }
         return aTexture;
@@ -695,12 +694,11 @@ public class RxAssetManager : MonoBehaviour
 
     static public Texture GetDebugTexture(string pTextureNameStr, string pExtensionStr)
     {
-        string aTextureNameStr = pTextureNameStr;
-        Texture aTexture = RxAssets.GetTexture(aTextureNameStr.ToLower());
+        Texture aTexture = RxAssets.GetTexture(pTextureNameStr.ToLower());
         if (aTexture == null)
         {
-            string aRequestName = mURLBaseStr + aTextureNameStr + pExtensionStr;
-            RxAssetManager.LoadTexture(aRequestName, aTextureNameStr, null, null);
+            string aRequestName = mURLBaseStr + pTextureNameStr + pExtensionStr;
+            RxAssetManager.LoadTexture(aRequestName, pTextureNameStr, null, null);
             return null;
         }
         return aTexture;
