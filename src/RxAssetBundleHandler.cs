@@ -87,7 +87,7 @@ public class RxAssetBundleHandler
         if (lInitAssetList != null)
         {
             mInitAssetList = lInitAssetList;
-            RxDebug.Log("RxLoadAssetsPage:RxAssetBundleHandler: Asset List has " + mInitAssetList.Count + " elements");
+            RxDebug.Log("RxLoadAssetsPage:RxAssetBundleHandler: Asset *init* List has " + mInitAssetList.Count + " elements");
         }
         mStatus = (int)Status.UNKNOWN;
     }
@@ -296,7 +296,7 @@ public class RxAssetBundleHandler
             return false;
         if (pList == null)
         {
-            RxDebug.Log("RxLoadAssetsPage:RxAssetBundleHandler:RemoveFromAssets(" + mNameStr + "): list is null");
+            RxDebug.Log("RxLoadAssetsPage:RxAssetBundleHandler:AddToAssets(" + mNameStr + "): list is null");
             return false;
         }
 
