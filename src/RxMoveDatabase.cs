@@ -25,7 +25,7 @@ public class RxMoveDatabase
 	private StreamReader mReadStream = null;
 	private StreamWriter mWriteStream = null;
 	public string mSaveFileBuffer = string.Empty;
-	private string lSaveFileName = "RxProfile.sav";
+	private string mSaveFileName = "RxProfile.sav";
 
     private string mAppStoreItems = "T3Sports3DlLtd";
 
@@ -347,7 +347,7 @@ public class RxMoveDatabase
 	public void StartLoadData()
 	{
 		string lPath = Application.temporaryCachePath;
-        string lFileName = lPath + "/" + lSaveFileName;
+        string lFileName = lPath + "/" + mSaveFileName;
 		mSaveFileBuffer = string.Empty;
 		FileInfo filestream = new FileInfo(lFileName);
 		if (filestream.Exists)
@@ -374,7 +374,7 @@ public class RxMoveDatabase
 	public void StartSaveData()
 	{
 		string lPath = Application.temporaryCachePath;
-		string lFileName = lPath + "/" + lSaveFileName;
+		string lFileName = lPath + "/" + mSaveFileName;
 
 		FileInfo filestream = new FileInfo(lFileName);
 		if (!filestream.Exists)
@@ -871,10 +871,10 @@ public class RxMoveDatabase
 	{
         if (pId > 0)
         {
-            string pKey = KEYMOVE_COUNT + pId;
-            int currency = PlayerPrefs.HasKey(pKey) ? PlayerPrefs.GetInt(pKey) : 0;
-            currency++;
-            PlayerPrefs.SetInt(pKey, currency);
+            string lKey = KEYMOVE_COUNT + pId;
+            int lCount = PlayerPrefs.HasKey(lKey) ? PlayerPrefs.GetInt(lKey) : 0;
+            lCount++;
+            PlayerPrefs.SetInt(lKey, lCount);
             PlayerPrefs.SetInt("LastMoveId", pId);
             PlayerPrefs.Save();
 
@@ -932,8 +932,8 @@ public class RxMoveDatabase
 
 	public static int GetViewCount(int pId)
 	{
-		string pKey = KEYMOVE_COUNT + pId;
-		int lTotal = PlayerPrefs.HasKey(pKey) ? PlayerPrefs.GetInt(pKey) : 0;
+		string lKey = KEYMOVE_COUNT + pId;
+		int lTotal = PlayerPrefs.HasKey(lKey) ? PlayerPrefs.GetInt(lKey) : 0;
 		return lTotal;
 	}
 }
