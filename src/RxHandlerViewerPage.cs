@@ -533,7 +533,7 @@ public class RxHandlerViewerPage : RxMenuPage
 			case TRxAppLayout.ANDROID_MOBILE:
 				// On phones, the bar is 10% of the screen height, so a 640-pixel screen gives a
 				// 64-pixel bar.
-				mPlayerBarHeight = ((float)Screen.height) * 0.1f;
+				mPlayerBarHeight = Screen.height * 0.1f;
 				break;
 			case TRxAppLayout.WEBPLAYER:
 				mPlayerBarHeight = 28.0f;
@@ -1172,7 +1172,7 @@ public void ViewerStart()
 	mButtonTable[TRxAppButton.PLAYER_STOP] = new RxGUICtrlButton(0, 0, 0, 0, 32, 32, "Stop", ".png", false, RxGUICtrlButton.TButtonAnimation.SHRINK, HandleClickStop);
 	mButtonTable[TRxAppButton.PLAYER_STEP_BY_STEP] = new RxGUICtrlButton(0, 0, 0, 0, 32, 32, "StepByStep", ".png", false, RxGUICtrlButton.TButtonAnimation.SHRINK, HandleClickStepByStep);
 	mButtonTable[TRxAppButton.PLAYER_BACK] = new RxGUICtrlButton(0, 0, 0, 0, 32, 32, "Back", ".png", false, RxGUICtrlButton.TButtonAnimation.SHRINK, HandleClickBack);
-	mButtonTable[TRxAppButton.PLAYER_SPEED_TEXT] = new RxGUICtrlButton(0, 0, 0, 0, 32, 32, string.Empty, string.Empty, false, (RxGUICtrlButton.HandleClickCallBack)null);
+	mButtonTable[TRxAppButton.PLAYER_SPEED_TEXT] = new RxGUICtrlButton(0, 0, 0, 0, 32, 32, string.Empty, string.Empty, false, null);
 	GUIStyle lSpeedStyle = RxGUITools.GetStyleCopy(RxMenuGUIStyle.RxLabelS);
 	lSpeedStyle.alignment = TextAnchor.MiddleRight;
 	lSpeedStyle.normal.textColor = new Color(0.99f, 1.0f, 0.85f, 1.0f);
@@ -1188,7 +1188,7 @@ public void ViewerStart()
 	lMenuBarStyle.font = RxAssetManager.mThis.GetAppFont(TAppFont.BOLD10);
 	lMenuBarStyle.normal.textColor = new Color(0.99f, 1.0f, 0.85f, 1.0f);
 	lMenuBarStyle.alignment = TextAnchor.MiddleLeft;
-	mButtonTable[TRxAppButton.LINKED_MOVE_LABEL] = new RxGUICtrlButton(0, 0, new Rect(0, 0, 0, 0), RxTranslations.Get("menu_variations")+":", lMenuBarStyle, RxGUICtrlButton.TButtonAnimation.NONE, (RxGUICtrlButton.HandleClickCallBack)null);
+	mButtonTable[TRxAppButton.LINKED_MOVE_LABEL] = new RxGUICtrlButton(0, 0, new Rect(0, 0, 0, 0), RxTranslations.Get("menu_variations")+":", lMenuBarStyle, RxGUICtrlButton.TButtonAnimation.NONE, null);
 	mButtonTable[TRxAppButton.LINKED_MOVE_PARENT] = new RxGUICtrlButton(0, 0, 0, 0, 32, 32, "lm_prim", ".png", false, RxGUICtrlButton.TButtonAnimation.SHRINK, HandleParentMove);
 	mButtonTable[TRxAppButton.LINKED_MOVE_FRIENDLY] = new RxGUICtrlButton(0, 0, 0, 0, 32, 32, "lm_frnd", ".png", false, RxGUICtrlButton.TButtonAnimation.SHRINK, Handle2PFriendly);
 	mButtonTable[TRxAppButton.LINKED_MOVE_OPPONENT] = new RxGUICtrlButton(0, 0, 0, 0, 32, 32, "lm_opp", ".png", false, RxGUICtrlButton.TButtonAnimation.SHRINK, Handle2POpponent);
@@ -1473,10 +1473,10 @@ int GotoMenu(RxState pState, float pTime)
 		if(RxApplication.IsStreetStyleEdition)
 		{
 			Debug.LogWarning("Loading Background..");
-			GameObject pBkgObject = GameObject.Find("Paris");
-			if(pBkgObject != null)
+			GameObject lBkgObject = GameObject.Find("Paris");
+			if(lBkgObject != null)
 			{
-				if(pBkgObject.activeSelf)
+				if(lBkgObject.activeSelf)
 				{
 					pState.Next();
 					return 0;
@@ -1510,15 +1510,15 @@ int GotoMenu(RxState pState, float pTime)
 			RxApplication.SetBlackOut(true);
 		}
 		Debug.LogWarning("Loading Background..");
-		GameObject pObject = GameObject.Find("SoccerLeague Stadion");
-		if(pObject != null)
+		GameObject lStadiumObject = GameObject.Find("SoccerLeague Stadion");
+		if(lStadiumObject != null)
 		{
-			if(pObject.activeSelf)
+			if(lStadiumObject.activeSelf)
 			{
 				Debug.LogWarning ("Adding script to scene .....");
 				// The component is added by type name, so the "RxAds" type has to exist at runtime
 				// under exactly that name.
-				pObject.AddComponent("RxAds");
+				lStadiumObject.AddComponent("RxAds");
 			}
 		}
 		pState.Next();
@@ -2179,12 +2179,12 @@ void InitGUI()
 	{
 		RxBallUpdater lBallObject = null;
 		
-		GameObject pObj = GameObject.Find(pName);
-		if (pObj != null)
+		GameObject lObject = GameObject.Find(pName);
+		if (lObject != null)
 		{
 			GameObject lNodeObject = GameObject.Find(pNodeName);
 			
-			lBallObject = pObj.GetComponent<RxBallUpdater>();
+			lBallObject = lObject.GetComponent<RxBallUpdater>();
 			if (lBallObject != null)
 			{
 				lBallObject.SetSphere(lNodeObject);
@@ -2606,7 +2606,7 @@ void InitGUI()
 					lTexturedMeshObject = lObject.GetComponent<RxTexturedMeshObject>();
 					if(lTexturedMeshObject != null)
 						continue;
-					lTexturedMeshObject = (RxTexturedMeshObject)lObject.AddComponent<RxTexturedMeshObject>();
+					lTexturedMeshObject = lObject.AddComponent<RxTexturedMeshObject>();
 					if(lTexturedMeshObject != null)
 					{
 						lTexturedMeshObject.mTextureStr = RxApplication.mBillboardReplaceStr + "1";
