@@ -146,9 +146,9 @@ public class RxCamera : MonoBehaviour {
 			// Scales the zoom speed to screen width against a 960 px reference. At 1920 px wide,
 			// 1920/960*0.6 = 1.2, so 50 becomes 60. This runs once per Start, so calling it again
 			// would compound the scale.
-			zoomRate = (float)(Screen.width)/960F * 0.6F  * zoomRate;
+			zoomRate = Screen.width/960F * 0.6F  * zoomRate;
 		}else{
-			zoomRate = (float)(Screen.width)/960F * 0.6F  * zoomRate;
+			zoomRate = Screen.width/960F * 0.6F  * zoomRate;
 		}
 	}
 	
@@ -184,7 +184,7 @@ public class RxCamera : MonoBehaviour {
 	private float				distWeight;
 	private float 			lastf0f1Dist;
 	
-	private void UpdateIPhoneInput(ref Vector3 lTarget)
+	private void UpdateIPhoneInput(ref Vector3 pTarget)
 	{
 		switch(Input.touchCount)
 		{
@@ -370,7 +370,7 @@ public class RxCamera : MonoBehaviour {
 		return true;
 	}
 	
-	private void UpdateWebplayerInput(ref Vector3 lTarget)
+	private void UpdateWebplayerInput(ref Vector3 pTarget)
 	{
 		if(Input.GetMouseButton(0)){		
 			// A left-button press over a masked area blocks all camera input for that frame,
@@ -423,7 +423,7 @@ public class RxCamera : MonoBehaviour {
 		mDesiredDistance -= Input.GetAxis("Mouse ScrollWheel") * Time.deltaTime * zoomRate * Mathf.Abs(mDesiredDistance);			// zoom with mouse wheel
 	}
 
-	private void UpdateWebplayerBEInput(ref Vector3 lTarget)
+	private void UpdateWebplayerBEInput(ref Vector3 pTarget)
 	{
 		if(Input.GetMouseButton(2) && Input.GetKey(KeyCode.LeftAlt) && Input.GetKey(KeyCode.LeftControl)){			// cam zoom (designers prefer this)
 			mHasInput = true;
@@ -479,21 +479,21 @@ public class RxCamera : MonoBehaviour {
 		mDesiredDistance -= Input.GetAxis("Mouse ScrollWheel") * Time.deltaTime * zoomRate * Mathf.Abs(mDesiredDistance);			// zoom with mouse wheel
 	}
 
-	private void UpdateCameraWithInput(ref Vector3 lTarget)
+	private void UpdateCameraWithInput(ref Vector3 pTarget)
 	{
 		if(RxApplication.IsEditor || RxApplication.IsWebPlayer || RxApplication.IsWindowsExe){
-			UpdateWebplayerInput(ref lTarget);
+			UpdateWebplayerInput(ref pTarget);
 		}else{
-			UpdateIPhoneInput(ref lTarget);
+			UpdateIPhoneInput(ref pTarget);
 		}
 	}
 
-	private void UpdateCameraBEWithInput(ref Vector3 lTarget)
+	private void UpdateCameraBEWithInput(ref Vector3 pTarget)
 	{
 		if(RxApplication.IsEditor || RxApplication.IsWebPlayer || RxApplication.IsWindowsExe){
-			UpdateWebplayerBEInput(ref lTarget);
+			UpdateWebplayerBEInput(ref pTarget);
 		}else{
-			UpdateIPhoneInput(ref lTarget);
+			UpdateIPhoneInput(ref pTarget);
 		}
 	}
 
