@@ -164,9 +164,8 @@ public class RxPrim : MonoBehaviour
     }
     public void AddVertex(Vector3 pVertex, Vector3 pNormal, float pU, float pV)
     {
-        Vector2 lUV = (Vector2)new Vector2(pU, pV);
         mVertexList.Add(pVertex);
-        mUVList.Add((Vector2)lUV);
+        mUVList.Add(new Vector2(pU, pV));
         mNormalList.Add(pNormal);
     }
     public void AddVertex(Vector3 pVertex, Vector3 pNormal, Vector2 pUV)
