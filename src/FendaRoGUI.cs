@@ -421,11 +421,11 @@ public class RxGUImage : RxGUIControl
 		{
 			if(mExtensionStr.Length > 0)
 			{
-				mTexture = (Texture)RxAssetManager.GetTexture(mFolderStr, mTextureNameStr, mExtensionStr);
+				mTexture = RxAssetManager.GetTexture(mFolderStr, mTextureNameStr, mExtensionStr);
 			}
 			else
 			{
-				mTexture = (Texture)RxAssets.GetTexture(mTextureNameStr);
+				mTexture = RxAssets.GetTexture(mTextureNameStr);
 			}
 
 			// A control created with zero size takes the texture's own pixel size, but only when

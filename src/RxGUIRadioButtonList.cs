@@ -113,7 +113,7 @@ public class RxGUIRadioButtonList : RxGUIControlContainer
 			// Each toggle gets an equal share of the drawn height; a height of 200 split over 4
 			// toggles gives 50 each, at y 0, 50, 100 and 150. The running offset used by Add is
 			// left unchanged.
-			float lSize = (float)(mRect.height) / (float)(length);
+			float lSize = mRect.height / (float)(length);
 			float mPos=0;
 			foreach( RxGUIToggle lIt in mButtonList )
 			{
@@ -125,7 +125,7 @@ public class RxGUIRadioButtonList : RxGUIControlContainer
 		if(mOrientation == TOrientation.HORIZONTAL)
 		{
 			float length=mButtonList.Count;
-			float lSize = (float)(mRect.width) / (float)(length);
+			float lSize = mRect.width / (float)(length);
 			float mPos=0;
 			foreach( RxGUIToggle lIt in mButtonList )
 			{

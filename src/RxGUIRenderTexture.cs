@@ -295,7 +295,7 @@ public class RxGUIRenderTexture : RxGUIControl
 			// The node is looked up even when empty or not found; SetSphere is then given a null
 			// object.
 			GameObject aNodeObj = GameObject.Find(pNodeName);
-			aBallObject = (RxBallUpdater) aObj.GetComponent<RxBallUpdater>();
+			aBallObject = aObj.GetComponent<RxBallUpdater>();
 			if (aBallObject != null)
 			{
 				aBallObject.SetSphere(aNodeObj);
@@ -445,19 +445,19 @@ public class RxGUIRenderTexture : RxGUIControl
 		GameObject aObj = GameObject.Find(mSpotlightName);
 		if (aObj != null)
 		{
-			aSpotLight = (Light) aObj.GetComponent<Light>();
+			aSpotLight = aObj.GetComponent<Light>();
 			aSpotLight.enabled = true;
 		}
 		aObj = GameObject.Find(mSpotlightName2);
 		if (aObj != null)
 		{
-			aSpotLight2 = (Light) aObj.GetComponent<Light>();
+			aSpotLight2 = aObj.GetComponent<Light>();
 			aSpotLight2.enabled = true;
 		}
 		aObj = GameObject.Find(mSunName);
 		if (aObj != null)
 		{
-			aSunLight = (Light) aObj.GetComponent<Light>();
+			aSunLight = aObj.GetComponent<Light>();
 			// Sun is dimmed to 0.3 while the demo lights are on; StateUninstallLighting sets it to
 			// 0.6, not to its value before the move.
 			aSunLight.intensity = 0.3f;
@@ -497,20 +497,20 @@ public class RxGUIRenderTexture : RxGUIControl
 		GameObject aObj = GameObject.Find(mSpotlightName);
 		if (aObj != null)
 		{
-			aSpotLight = (Light) aObj.GetComponent<Light>();
+			aSpotLight = aObj.GetComponent<Light>();
 			aSpotLight.enabled = false;
 		}
 		aObj = GameObject.Find(mSpotlightName2);
 		if (aObj != null)
 		{
-			aSpotLight2 = (Light) aObj.GetComponent<Light>();
+			aSpotLight2 = aObj.GetComponent<Light>();
 			aSpotLight2.enabled = false;
 
 		}
 		aObj = GameObject.Find(mSunName);
 		if (aObj != null)
 		{
-			aSunLight = (Light) aObj.GetComponent<Light>();
+			aSunLight = aObj.GetComponent<Light>();
 			aSunLight.intensity = 0.6f;
 		}
 

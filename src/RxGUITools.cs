@@ -723,9 +723,9 @@ public class RxGUITools
   public static Rect RectToPoints(Rect pRect)
   {
     // Calc screen to point ratio
-    float aWidthSizeInPoints = (float)Mathf.Max(Screen.width, Screen.height);
+    float aWidthSizeInPoints = Mathf.Max(Screen.width, Screen.height);
     // Taking the max and min makes the ratio the same in portrait and landscape.
-    float aHeightSizeInPoints = (float)Mathf.Min(Screen.width, Screen.height);
+    float aHeightSizeInPoints = Mathf.Min(Screen.width, Screen.height);
 
     float aWidthSizeInScreen = (float)Mathf.Max(RxApplication.mSettings.screenSizeInPoints.x, RxApplication.mSettings.screenSizeInPoints.y);
     float aHeightSizeInScreen = (float)Mathf.Min(RxApplication.mSettings.screenSizeInPoints.x, RxApplication.mSettings.screenSizeInPoints.y);
