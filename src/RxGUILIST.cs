@@ -125,7 +125,7 @@ public class RxGUIListBox : RxGUIControlContainer { // リスト形式のメニ�
 
 #region RxGUIListBoxCustom
 /// <summary>
-/// Grid list laid out in mColoms columns, with touch scrolling that keeps moving and slows down
+/// Grid list laid out in mColumns columns, with touch scrolling that keeps moving and slows down
 /// after release.
 /// </summary>
 public class RxGUIListBoxCustom : RxGUIControlContainer { // リスト形式のメニューをウインドウ上に表示します。
@@ -136,13 +136,13 @@ public class RxGUIListBoxCustom : RxGUIControlContainer { // リスト形式の�
     public      HandleCallBack                  mHCCB;
     bool                                        mScrolling                  = false;
     Vector2                                     mScrollPosition             = Vector2.zero;
-    protected   float                           mScorllBarWidth             = 24f;
+    protected   float                           mScrollBarWidth             = 24f;
     float                                       mScrollSpeed                = 0f;
     float                                       mLastDelta                  = 0;
-    int                                         mColoms                     = 1;
+    int                                         mColumns                    = 1;
 
-    public RxGUIListBoxCustom( RxMenuGUIStyle pStyle, RxGUIControlContainer pParent, TAlignment pAlignment, float pX, float pY, float pWidth, float pHeight, HandleCallBack pCallback, int pColoms ) : base( pStyle, pParent, pAlignment, pX, pY, pWidth, pHeight ) {
-        this.mColoms                    = pColoms;
+    public RxGUIListBoxCustom( RxMenuGUIStyle pStyle, RxGUIControlContainer pParent, TAlignment pAlignment, float pX, float pY, float pWidth, float pHeight, HandleCallBack pCallback, int pColumns ) : base( pStyle, pParent, pAlignment, pX, pY, pWidth, pHeight ) {
+        this.mColumns                   = pColumns;
         this.mHCCB                      = pCallback;
         this.mScrollbarVerticalFlag     = false;
         this.mDrawBkgFlag               = false;
@@ -151,7 +151,7 @@ public class RxGUIListBoxCustom : RxGUIControlContainer { // リスト形式の�
     public RxGUIListBoxCustom( RxMenuGUIStyle pStyle, RxGUIControlContainer pParent, TAlignment pAlignment, float pX, float pY, float pWidth, float pHeight, HandleCallBack pCallback ) : this( pStyle, pParent, pAlignment, pX, pY, pWidth, pHeight, pCallback, 1 )  {
     }
 
-    public RxGUIListBoxCustom( RxGUIControlContainer pParent, TAlignment pAlignment, float pX, float pY, float pWidth, float pHeight, HandleCallBack pCallback, int pColoms ) : this( RxMenuGUIStyle.box, pParent, pAlignment, pX, pY, pWidth, pHeight, pCallback, pColoms ) {
+    public RxGUIListBoxCustom( RxGUIControlContainer pParent, TAlignment pAlignment, float pX, float pY, float pWidth, float pHeight, HandleCallBack pCallback, int pColumns ) : this( RxMenuGUIStyle.box, pParent, pAlignment, pX, pY, pWidth, pHeight, pCallback, pColumns ) {
     }
 
     public RxGUIListBoxCustom( RxGUIControlContainer pParent, TAlignment pAlignment, float pX, float pY, float pWidth, float pHeight, HandleCallBack pCallback ) : this( RxMenuGUIStyle.box, pParent, pAlignment, pX, pY, pWidth, pHeight, pCallback, 1 ) {
@@ -162,7 +162,7 @@ public class RxGUIListBoxCustom : RxGUIControlContainer { // リスト形式の�
     /// give (300-20-24)/2 = 128.
     /// </summary>
     public float GetItemRecommendedWidth(){
-        return (mWidth - (mStyle.padding.left + mStyle.padding.right) - mScorllBarWidth ) / (float)mColoms;
+        return (mWidth - (mStyle.padding.left + mStyle.padding.right) - mScrollBarWidth ) / mColumns;
 
     }
 
@@ -186,10 +186,10 @@ public class RxGUIListBoxCustom : RxGUIControlContainer { // リスト形式の�
             else
             {
                 RxGUIControl control = mControls[_i];
-                // Row is index/mColoms and column is index%mColoms; with 3 columns item 4 goes to
-                // row 1, column 1.
-                int _h= index/mColoms;
-                int _w= (index%mColoms);
+                // Row is index/mColumns and column is index%mColumns; with 3 columns item 4 goes
+                // to row 1, column 1.
+                int _h= index/mColumns;
+                int _w= (index%mColumns);
                 if( control != null){
                     width   = Mathf.Max( width, control.mWidth );
                     height  = Mathf.Max( height, control.mHeight);
@@ -209,7 +209,7 @@ public class RxGUIListBoxCustom : RxGUIControlContainer { // リスト形式の�
         }
 
         // A partly filled last row counts as a row, e.g. 5 items in 2 columns give height 3*h.
-        mListRect       = new Rect( 0, 0, mColoms * width, ((index + mColoms - 1)/mColoms) * height );
+        mListRect       = new Rect( 0, 0, mColumns * width, ((index + mColumns - 1)/mColumns) * height );
         mTouchRect      = new Rect( mRect.xMin + mStyle.padding.left, mRect.yMin + mStyle.padding.top, GetItemRecommendedWidth(), mRect.height-(mStyle.padding.top + mStyle.padding.bottom) );
         Debug.LogWarning("mListRect= "+mListRect+",mRect:"+mRect+"TouchRect "+mTouchRect);
     }
@@ -252,8 +252,8 @@ public class RxGUIListBoxCustom : RxGUIControlContainer { // リスト形式の�
         Rect    baseRect            = new Rect( mRect.xMin + mStyle.padding.left, mRect.yMin + mStyle.padding.top, mRect.width - (mStyle.padding.left + mStyle.padding.right), mRect.height - (mStyle.padding.top + mStyle.padding.bottom) );
         // The content width is capped to the padded area minus the scrollbar width; its height is
         // at least that, so a taller list turns the vertical scrollbar on.
-        mListRect.width             = mListRect.width < baseRect.width - mScorllBarWidth ? mListRect.width : baseRect.width - mScorllBarWidth;
-        mListRect.height            = mListRect.height > baseRect.height - mScorllBarWidth ? mListRect.height : baseRect.height - mScorllBarWidth;
+        mListRect.width             = mListRect.width < baseRect.width - mScrollBarWidth ? mListRect.width : baseRect.width - mScrollBarWidth;
+        mListRect.height            = mListRect.height > baseRect.height - mScrollBarWidth ? mListRect.height : baseRect.height - mScrollBarWidth;
         
         mScrollbarVerticalFlag      = baseRect.height < mListRect.height;
 
