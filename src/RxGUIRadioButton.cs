@@ -72,15 +72,15 @@ public class RxGUIRadioButton : RxGUIObjectControl{
 			}
 
 			if (mNameStr.Length>0) {
-				Rect pTextRect = new Rect(mRect.x + mWidth/2 - 10, mRect.y, mWidth/2, mRect.height);
+				Rect lTextRect = new Rect(mRect.x + mWidth/2 - 10, mRect.y, mWidth/2, mRect.height);
 				// The title width is guessed at 7 pixels per character and centred 20 pixels above
 				// the control.
 				int _strLength = mNameStr.Length * 7;
-				pTextRect.y -= 20;
-				pTextRect.x = mRect.x + mWidth/2 - _strLength/2;
-				pTextRect.width = _strLength;
+				lTextRect.y -= 20;
+				lTextRect.x = mRect.x + mWidth/2 - _strLength/2;
+				lTextRect.width = _strLength;
 				RxWindow.DrawShadedString(new Color(1,1,1,0.85f),
-				                          pTextRect,
+				                          lTextRect,
 					mNameStr,
 					RxGUITools.GetStyle(RxMenuGUIStyle.RxLabel)
 				);
@@ -91,12 +91,12 @@ public class RxGUIRadioButton : RxGUIObjectControl{
 			Rect lTRect = new Rect( mRect.xMin, mRect.yMin, mRect.width * 0.5f,mRect.height);
 			Rect lToggleRect = new Rect( lTRect.xMax, mRect.yMin, mRect.width*0.5f, mRect.height);
 			if (mNameStr.Length>0) {
-				GUIStyle pLabelStyle = RxGUITools.GetStyleCopy(RxMenuGUIStyle.RxLabel);
-				pLabelStyle.alignment = TextAnchor.UpperLeft;
+				GUIStyle lLabelStyle = RxGUITools.GetStyleCopy(RxMenuGUIStyle.RxLabel);
+				lLabelStyle.alignment = TextAnchor.UpperLeft;
 				RxWindow.DrawShadedString(new Color(1,1,1,0.85f),
 				                          lTRect,
 					mNameStr,
-					pLabelStyle
+					lLabelStyle
 				);
 			}
 
@@ -108,9 +108,9 @@ public class RxGUIRadioButton : RxGUIObjectControl{
 			// of padding, so rows do not clip.
 			int lItemHeight = (int)(toggleStyle.CalcSize( new GUIContent("YyjJpP") ).y+4);
 			foreach( var eachItem in mLabelList) {
-				Rect pRect2 = new Rect( lToggleRect.xMin, lToggleRect.yMin + lItemNumber * lItemHeight, lToggleRect.width, lItemHeight);
+				Rect lItemRect = new Rect( lToggleRect.xMin, lToggleRect.yMin + lItemNumber * lItemHeight, lToggleRect.width, lItemHeight);
 				if (GUI.Toggle(
-					pRect2, 
+					lItemRect, 
 					lItemNumber == pSelectedItem? true :false,
 					eachItem,
 					toggleStyle)) {
