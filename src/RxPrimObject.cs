@@ -59,14 +59,14 @@ public class RxPrimObject
     }
 	
 	//para voet veld x = 70 y = 45 (result of layout calculation in illustrator
-	//pWidth corresponds with 'x' field , pHeigth corresponds with 'y' field 
+	//pWidth corresponds with 'x' field , pHeight corresponds with 'y' field 
 	
 	void BuildSoccerField(float pWidth, float pHeight, float pRatio, bool pLeftSideFlag){
 
 		// The offsets differ slightly so that lines, arcs and centre spots lie at different
 		// heights and do not overlap at the same depth.
-		var lHeigthOffSet = -0.04525f; 
-		var lCenterHeigthOffSet = -0.04505f; 
+		var lHeightOffSet = -0.04525f; 
+		var lCenterHeightOffSet = -0.04505f; 
 		var lCenterOffSet = -0.04545f;
 		var lWidth = 0.085f;
 
@@ -80,43 +80,43 @@ public class RxPrimObject
 		if(pRatio == 1f)
 		{
 			// outside line
-			mParent.AddLine(lHeigthOffSet, -pWidth, -pHeight, -pWidth, pHeight, lWidth);
-			mParent.AddLine(lHeigthOffSet, pWidth, -pHeight, pWidth, pHeight, lWidth);
-			mParent.AddLine(lHeigthOffSet, pWidth, -pHeight, -pWidth, -pHeight, lWidth);
-			mParent.AddLine(lHeigthOffSet, pWidth, pHeight, -pWidth, pHeight, lWidth);
+			mParent.AddLine(lHeightOffSet, -pWidth, -pHeight, -pWidth, pHeight, lWidth);
+			mParent.AddLine(lHeightOffSet, pWidth, -pHeight, pWidth, pHeight, lWidth);
+			mParent.AddLine(lHeightOffSet, pWidth, -pHeight, -pWidth, -pHeight, lWidth);
+			mParent.AddLine(lHeightOffSet, pWidth, pHeight, -pWidth, pHeight, lWidth);
 			// middle line           
-			mParent.AddLine(lHeigthOffSet, pWidth, 0, -pWidth, 0, lWidth);        
+			mParent.AddLine(lHeightOffSet, pWidth, 0, -pWidth, 0, lWidth);        
 			// goal line
-			mParent.AddLine(lHeigthOffSet, -lGoalLineX, lGoalLineY, lGoalLineX, lGoalLineY, lWidth);
-			mParent.AddLine(lHeigthOffSet, -lGoalLineX, -lGoalLineY, lGoalLineX, -lGoalLineY, lWidth);
-			mParent.AddLine(lHeigthOffSet, lGoalLineX, -lGoalLineY, lGoalLineX, -pHeight, lWidth);
-			mParent.AddLine(lHeigthOffSet, lGoalLineX, lGoalLineY, lGoalLineX, pHeight, lWidth);
+			mParent.AddLine(lHeightOffSet, -lGoalLineX, lGoalLineY, lGoalLineX, lGoalLineY, lWidth);
+			mParent.AddLine(lHeightOffSet, -lGoalLineX, -lGoalLineY, lGoalLineX, -lGoalLineY, lWidth);
+			mParent.AddLine(lHeightOffSet, lGoalLineX, -lGoalLineY, lGoalLineX, -pHeight, lWidth);
+			mParent.AddLine(lHeightOffSet, lGoalLineX, lGoalLineY, lGoalLineX, pHeight, lWidth);
 		}
 		else
         {
 			if(pLeftSideFlag){
 				// left outside
-				mParent.AddLine(lHeigthOffSet, -pWidth, -pHeight, -pWidth, pHeight, lWidth);
-				mParent.AddLine(lHeigthOffSet, pRatio*pWidth, -pHeight, -pWidth, -pHeight, lWidth);
-				mParent.AddLine(lHeigthOffSet, pRatio*pWidth, pHeight, -pWidth, pHeight, lWidth);
+				mParent.AddLine(lHeightOffSet, -pWidth, -pHeight, -pWidth, pHeight, lWidth);
+				mParent.AddLine(lHeightOffSet, pRatio*pWidth, -pHeight, -pWidth, -pHeight, lWidth);
+				mParent.AddLine(lHeightOffSet, pRatio*pWidth, pHeight, -pWidth, pHeight, lWidth);
 				// middle line           
-				mParent.AddLine(lHeigthOffSet, pRatio*pWidth, 0, -pWidth, 0, lWidth);        
+				mParent.AddLine(lHeightOffSet, pRatio*pWidth, 0, -pWidth, 0, lWidth);        
 				// goal line
-				mParent.AddLine(lHeigthOffSet, -lGoalLineX, lGoalLineY, pRatio*pWidth, lGoalLineY, lWidth);
-				mParent.AddLine(lHeigthOffSet, -lGoalLineX, -lGoalLineY, pRatio*pWidth, -lGoalLineY, lWidth);
+				mParent.AddLine(lHeightOffSet, -lGoalLineX, lGoalLineY, pRatio*pWidth, lGoalLineY, lWidth);
+				mParent.AddLine(lHeightOffSet, -lGoalLineX, -lGoalLineY, pRatio*pWidth, -lGoalLineY, lWidth);
 			}
 			else{
 				// right side 
-				mParent.AddLine(lHeigthOffSet, pWidth, -pHeight, pWidth, pHeight, lWidth);
-				mParent.AddLine(lHeigthOffSet, pWidth, -pHeight, pRatio*pWidth, -pHeight, lWidth);
-				mParent.AddLine(lHeigthOffSet, pWidth, pHeight, pRatio*pWidth, pHeight, lWidth);
+				mParent.AddLine(lHeightOffSet, pWidth, -pHeight, pWidth, pHeight, lWidth);
+				mParent.AddLine(lHeightOffSet, pWidth, -pHeight, pRatio*pWidth, -pHeight, lWidth);
+				mParent.AddLine(lHeightOffSet, pWidth, pHeight, pRatio*pWidth, pHeight, lWidth);
 				// middle line           
-				mParent.AddLine(lHeigthOffSet, pWidth, 0, pRatio*pWidth, 0, lWidth);        
+				mParent.AddLine(lHeightOffSet, pWidth, 0, pRatio*pWidth, 0, lWidth);        
 				// goal line
-				mParent.AddLine(lHeigthOffSet, lGoalLineX, -lGoalLineY, lGoalLineX, -pHeight, lWidth);
-				mParent.AddLine(lHeigthOffSet, lGoalLineX, lGoalLineY, lGoalLineX, pHeight, lWidth);
-				mParent.AddLine(lHeigthOffSet, pRatio*pWidth, lGoalLineY, lGoalLineX, lGoalLineY, lWidth);
-				mParent.AddLine(lHeigthOffSet, pRatio*pWidth, -lGoalLineY, lGoalLineX, -lGoalLineY, lWidth);
+				mParent.AddLine(lHeightOffSet, lGoalLineX, -lGoalLineY, lGoalLineX, -pHeight, lWidth);
+				mParent.AddLine(lHeightOffSet, lGoalLineX, lGoalLineY, lGoalLineX, pHeight, lWidth);
+				mParent.AddLine(lHeightOffSet, pRatio*pWidth, lGoalLineY, lGoalLineX, lGoalLineY, lWidth);
+				mParent.AddLine(lHeightOffSet, pRatio*pWidth, -lGoalLineY, lGoalLineX, -lGoalLineY, lWidth);
 				// The right side returns here, so the boxes, arcs and spots below are drawn only
 				// for the full field or the left side.
 				return;
@@ -125,18 +125,18 @@ public class RxPrimObject
 		}
 
 		// first box
-		mParent.AddLine(lHeigthOffSet, -lGoalLineX, -lGoalLineY, -lGoalLineX, -pHeight, lWidth);
-		mParent.AddLine(lHeigthOffSet, -lGoalLineX, lGoalLineY, -lGoalLineX, pHeight, lWidth);
+		mParent.AddLine(lHeightOffSet, -lGoalLineX, -lGoalLineY, -lGoalLineX, -pHeight, lWidth);
+		mParent.AddLine(lHeightOffSet, -lGoalLineX, lGoalLineY, -lGoalLineX, pHeight, lWidth);
 		
 		// Centre circle of radius 10; the fractions 0 to 1 cover a full turn.
-		mParent.AddHollowCircle(new Vector3(0, lCenterHeigthOffSet, 0), 10f, lWidth, 0f, 1f);
+		mParent.AddHollowCircle(new Vector3(0, lCenterHeightOffSet, 0), 10f, lWidth, 0f, 1f);
 
 		var lGoalLineYOffset = 12.322223f;
 		
 		// Partial arcs near each end; the start and end fractions pick the part of the turn that
 		// is drawn.
-		mParent.AddHollowCircle(new Vector3(0, lCenterHeigthOffSet, (pHeight - lGoalLineYOffset)), 10f, lWidth, 0.35f, 0.64f);
-		mParent.AddHollowCircle(new Vector3(0, lCenterHeigthOffSet, (-pHeight + lGoalLineYOffset)), 10f, lWidth, 0.85f, 1.14f);
+		mParent.AddHollowCircle(new Vector3(0, lCenterHeightOffSet, (pHeight - lGoalLineYOffset)), 10f, lWidth, 0.35f, 0.64f);
+		mParent.AddHollowCircle(new Vector3(0, lCenterHeightOffSet, (-pHeight + lGoalLineYOffset)), 10f, lWidth, 0.85f, 1.14f);
 		mParent.AddCircle(new Vector3(0, lCenterOffSet, 0), 0.25f, 0f, 1f, 1f);
 		mParent.AddCircle(new Vector3(0,lCenterOffSet, (-pHeight + lGoalLineYOffset)), 0.25f, 0f, 1f, 1.5f);
 		mParent.AddCircle(new Vector3(0,lCenterOffSet, (pHeight - lGoalLineYOffset)), 0.25f, 0f, 1f, 1.5f);
@@ -146,12 +146,12 @@ public class RxPrimObject
 		var lOuterBoxY = pHeight * 39.5f / 45f;
 		var lOuterBoxX = pWidth * 25.8f / 70f;
 		
-		mParent.AddLine(lHeigthOffSet, -lOuterBoxX, lOuterBoxY, lOuterBoxX, lOuterBoxY, lWidth);
-		mParent.AddLine(lHeigthOffSet,-lOuterBoxX, -lOuterBoxY, lOuterBoxX, -lOuterBoxY, lWidth);
-		mParent.AddLine(lHeigthOffSet, -lOuterBoxX, -lOuterBoxY, -lOuterBoxX, -pHeight, lWidth);
-		mParent.AddLine(lHeigthOffSet,lOuterBoxX, -lOuterBoxY, lOuterBoxX, -pHeight, lWidth);
-		mParent.AddLine(lHeigthOffSet,-lOuterBoxX, lOuterBoxY, -lOuterBoxX, pHeight, lWidth);
-		mParent.AddLine(lHeigthOffSet,lOuterBoxX, lOuterBoxY, lOuterBoxX, pHeight, lWidth);
+		mParent.AddLine(lHeightOffSet, -lOuterBoxX, lOuterBoxY, lOuterBoxX, lOuterBoxY, lWidth);
+		mParent.AddLine(lHeightOffSet,-lOuterBoxX, -lOuterBoxY, lOuterBoxX, -lOuterBoxY, lWidth);
+		mParent.AddLine(lHeightOffSet, -lOuterBoxX, -lOuterBoxY, -lOuterBoxX, -pHeight, lWidth);
+		mParent.AddLine(lHeightOffSet,lOuterBoxX, -lOuterBoxY, lOuterBoxX, -pHeight, lWidth);
+		mParent.AddLine(lHeightOffSet,-lOuterBoxX, lOuterBoxY, -lOuterBoxX, pHeight, lWidth);
+		mParent.AddLine(lHeightOffSet,lOuterBoxX, lOuterBoxY, lOuterBoxX, pHeight, lWidth);
 		
 	}
 	
