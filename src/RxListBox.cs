@@ -173,7 +173,7 @@ public class RxListBox
         mTitleStr		= pTitleStr;
         // mRect mirrors the integer bounds; keep both in step, since StandardDraw overwrites the
         // integers from mRect.
-        mRect			= new Rect ((float)mX,(float)mY,(float)mWidth,(float)mHeight);
+        mRect			= new Rect (mX,mY,mWidth,mHeight);
 
         SetDrawCallBack (pHDCB);
 
@@ -186,7 +186,7 @@ public class RxListBox
         mY				= pY;
         mWidth			= pWidth;
         mHeight			= pHeight;
-        mRect 			= new Rect ((float)mX,(float)mY,(float)mWidth,(float)mHeight);   
+        mRect 			= new Rect (mX,mY,mWidth,mHeight);   
     }
 	
     public void UpdateBounds(int pWidth, int pHeight)
@@ -258,11 +258,11 @@ public class RxListBox
         {
             // The button covers the row 20 px narrower than the list area so it does not sit under
             // the vertical scrollbar.
-            result = GUI.Button (new Rect ((int)0  ,(int)labelY,(int)(mItemListBoxWidth-20),(int)mItemHeight), string.Empty, RxGUITools.GetStyle( RxMenuGUIStyle.RxListboxItemText));
+            result = GUI.Button (new Rect (0  ,labelY,mItemListBoxWidth-20,mItemHeight), string.Empty, RxGUITools.GetStyle( RxMenuGUIStyle.RxListboxItemText));
         }
         else
         {
-            result = GUI.Button (new Rect ((int)0  ,(int)labelY,(int)(mItemListBoxWidth-20),(int)mItemHeight), string.Empty, RxGUITools.GetStyle( RxMenuGUIStyle.label));
+            result = GUI.Button (new Rect (0  ,labelY,mItemListBoxWidth-20,mItemHeight), string.Empty, RxGUITools.GetStyle( RxMenuGUIStyle.label));
         }
 
         for (k = 0; k < labels.Count; k++)
@@ -306,7 +306,7 @@ public class RxListBox
 
         for (i = 0; i < mLabels.Count; i++)
         {
-            labelRect	= new Rect (labelX, labelY, (float)mLabels[i].mWidth, (float)mLabelHeight);
+            labelRect	= new Rect (labelX, labelY, mLabels[i].mWidth, mLabelHeight);
             RxWindow.DrawShadedString(new Color(1, 0.8f, 0, 1), labelRect, mLabels[i].mLabelStr, 
             RxGUITools.GetStyle( RxMenuGUIStyle.RxListboxLabelBkg), // back
             RxGUITools.GetStyle( RxMenuGUIStyle.RxListboxLabelText)); // front
@@ -370,8 +370,8 @@ public class RxListBox
 
         // Calculate the scrollbox viewrect to accommodate the entire listbox
 
-        mScrollPosition = GUI.BeginScrollView (new Rect ((float)(mX + mItemListBoxX),(float)(mY + mItemListBoxY),(float)mItemListBoxWidth,(float)mItemListBoxHeight), mScrollPosition, 
-            new Rect(0,0,(float)mItemListBoxWidth,(float)(mItems.Count * mItemHeight)));
+        mScrollPosition = GUI.BeginScrollView (new Rect (mX + mItemListBoxX,mY + mItemListBoxY,mItemListBoxWidth,mItemListBoxHeight), mScrollPosition, 
+            new Rect(0,0,mItemListBoxWidth,mItems.Count * mItemHeight));
 
         // Individual list items
         for (i = 0; i < mItems.Count; i++)
