@@ -87,8 +87,8 @@
 			// This is the usable area inside the panel style's padding, relative to the dialog.
 			// With a width of 1000 and padding of 20 on each side, the width is 960. All child
 			// positions below are measured from it.
-			Rect ActiveRect = new Rect( (float)x_style.padding.left, 
-				(float)x_style.padding.top, 
+			Rect ActiveRect = new Rect( x_style.padding.left, 
+				x_style.padding.top, 
 				mRect.width - (x_style.padding.left+x_style.padding.right), 
 				mRect.height - (x_style.padding.top+x_style.padding.bottom)  );
 
@@ -234,8 +234,8 @@
 			// Title Panel
 			GUIStyle x_style = RxGUITools.GetStyle (RxMenuGUIStyle.RxMenuPanel);
 
-			Rect ActiveRect = new Rect( (float)x_style.padding.left, 
-				(float)x_style.padding.top, 
+			Rect ActiveRect = new Rect( x_style.padding.left, 
+				x_style.padding.top, 
 				mRect.width - (x_style.padding.left+x_style.padding.right), 
 				mRect.height - (x_style.padding.top+x_style.padding.bottom)  );
 
@@ -358,8 +358,8 @@
 			// Title Panel
 			GUIStyle x_style = RxGUITools.GetStyle (RxMenuGUIStyle.RxMenuPanel);
 
-			Rect ActiveRect = new Rect( (float)x_style.padding.left, 
-				(float)x_style.padding.top, 
+			Rect ActiveRect = new Rect( x_style.padding.left, 
+				x_style.padding.top, 
 				mRect.width - (x_style.padding.left+x_style.padding.right), 
 				mRect.height - (x_style.padding.top+x_style.padding.bottom)   );
 
@@ -483,8 +483,8 @@
 			// Title Panel
 			GUIStyle x_style = RxGUITools.GetStyle (RxMenuGUIStyle.RxMenuPanel);
 
-			Rect ActiveRect = new Rect( (float)x_style.padding.left, 
-				(float)x_style.padding.top, 
+			Rect ActiveRect = new Rect( x_style.padding.left, 
+				x_style.padding.top, 
 				mRect.width - (x_style.padding.left+x_style.padding.right), 
 				mRect.height - (x_style.padding.top+x_style.padding.bottom)  );
 
@@ -615,8 +615,8 @@
 			// Title Panel
 			GUIStyle x_style = RxGUITools.GetStyle (RxMenuGUIStyle.RxMenuPanel);
 
-			Rect ActiveRect = new Rect( (float)x_style.padding.left, 
-				(float)x_style.padding.top, 
+			Rect ActiveRect = new Rect( x_style.padding.left, 
+				x_style.padding.top, 
 				mRect.width - (x_style.padding.left+x_style.padding.right), 
 				mRect.height - (x_style.padding.top+x_style.padding.bottom)   );
 
