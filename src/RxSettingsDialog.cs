@@ -184,10 +184,10 @@ public class RxSettingsDialog
         Rect rect = mWindow.ContentRect;
         // This centres the OK button horizontally. Example: a content width of 400 and a button
         // width of 100 give an offset of 150.
-        float massage_box_x_offset = (rect.width - mButtonWidth) / 2.0f;
+        float message_box_x_offset = (rect.width - mButtonWidth) / 2.0f;
         // No OK button is drawn until AddOkButton or SetOkButton supplies a callback. The callback
         // is always passed null.
-        if (mHOkCB != null && GUI.Button(new Rect(rect.xMin + massage_box_x_offset, rect.yMax - mButtonHeight - 4.0f, mButtonWidth, mButtonHeight), mOkButtonStr))
+        if (mHOkCB != null && GUI.Button(new Rect(rect.xMin + message_box_x_offset, rect.yMax - mButtonHeight - 4.0f, mButtonWidth, mButtonHeight), mOkButtonStr))
         {
             mHOkCB(null);
         }
