@@ -114,7 +114,7 @@ public class RxMenuBarButtonTab2 : RxMenuBarItem
                 // and then becomes the parent's active item.
                 if (!tIgnoreTexture)
                 {
-                    mHCCB((RxGUICtrlButton)null);
+                    mHCCB(null);
                     mParent.SetActive(this);
                 }
             }
@@ -198,7 +198,7 @@ public class RxMenuBarButtonTab : RxMenuBarItem
                 {
                     if (mHCCB != null)
                     {
-                        mHCCB((RxGUICtrlButton)null);
+                        mHCCB(null);
                     }
                 }
             }
@@ -216,7 +216,7 @@ public class RxMenuBarButtonTab : RxMenuBarItem
             {
                 if (!tIgnoreTexture && mHCCB != null)
                 {
-                    mHCCB((RxGUICtrlButton)null);
+                    mHCCB(null);
                     mParent.SetActive(this);
                 }
             }

@@ -98,7 +98,7 @@ public class RxMenuPageWizard : RxGUIControl
 
                     for (int i = 0; i < this.mList.Count; i++)
                     {
-                        float x1 = (float)(i % lCount);
+                        float x1 = i % lCount;
                         // Each page is offset by a full control width, so page n starts at n *
                         // width in content space.
                         float x = offsetY + x1 % lPerRow * (rBtn.width + offsetX) + (i / lCount) * mRect.width;
@@ -182,7 +182,7 @@ public class RxMenuPageWizard : RxGUIControl
                 if ( Mathf.Abs(scrollPosition.x - (float) (mCurrentPage*mRect.width)) < 2f )
                 {
                     mLastDelta = 0;
-                    scrollPosition.x = (float) (mCurrentPage*mRect.width);
+                    scrollPosition.x = mCurrentPage*mRect.width;
                 }
             }
         }

@@ -147,8 +147,8 @@ public class RxMenuPageWizardButton
         if (locked)
         {
             // Without the lock texture the size falls back to the button rect.
-            float w = (mLockedTexture != null) ? (float)mLockedTexture.width : pRect.width;
-            float h = (mLockedTexture != null) ? (float)mLockedTexture.height : pRect.height;
+            float w = (mLockedTexture != null) ? mLockedTexture.width : pRect.width;
+            float h = (mLockedTexture != null) ? mLockedTexture.height : pRect.height;
             float x = pRect.xMin + (pRect.width - w) * 0.5f;
             float y = pRect.yMin + (pRect.height - h) * 0.5f;
 

@@ -133,7 +133,7 @@ public class RxMenuPageWizardCategory : RxMenuPageWizard
         {
             // Statistics refresh before the lock flag is derived from them; the sort above used
             // the previous values.
-            RxMoveCategory lItem = ((b as RxMenuPageWizardCategoryButton) as RxMenuPageWizardCategoryButton).mCategory;
+            RxMoveCategory lItem = (b as RxMenuPageWizardCategoryButton).mCategory;
 
             lItem.UpdateStatistics();
             b.locked = (lItem.Count == lItem.lockedCount);

@@ -320,7 +320,7 @@ public class RxStateList {
 			return false;
 		}
 
-		Request(mStateList[(int)lIndex].mNameStr);
+		Request(mStateList[lIndex].mNameStr);
 		return true;
 	}
 
